@@ -99,7 +99,7 @@ public class Depot : Building, FCapturedTouchableInterface, FSingleTouchableInte
 		
 		Drivable drivable = new Drivable(tile);
 		drivable.visible = false;
-		drivable.exclusiveAccessDirection = Direction.Up;
+		drivable.exclusiveAccessDirection = Tile.DIRECTION_SOUTH;
 		
 		Futile.touchManager.AddSingleTouchTarget(this);
 		
@@ -248,10 +248,11 @@ public class Depot : Building, FCapturedTouchableInterface, FSingleTouchableInte
 			{
 				if(parentTile.truck == null)
 				{
+					return true;
 				}
 			}
 		}
-		// Returns false, so this touch is never captured and other targets still receive it.
+		// Only a waiting depot with no truck claims the touch, so that its Ended handler runs.
 		return false;
 	}
 	

@@ -123,8 +123,8 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		mTown = World.instance.town;
 		// One shared popup tween config scales a panel from its current size up to one with a
 		// BackOut overshoot. It runs on FixedUpdate.
-		mPopupTC = new TweenConfig().scale ( Vector3.one, false ).setEaseType ( GoEaseType.BackOut );
-		mPopupTC.setUpdateType (GoUpdateType.FixedUpdate);
+		mPopupTC = new TweenConfig().scale ( Vector3.one, false ).setEaseType ( EaseType.BackOut );
+		mPopupTC.setUpdateType (UpdateType.FixedUpdate);
 		// These tweens are started and then killed right away, so each anchor gets one pass
 		// through the tween system before any state uses mPopupTC.
 		Go.to ( startAnchor.transform, POPUP_SPEED, mPopupTC );
@@ -337,14 +337,14 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		{
 			// On the first frame the level ends, the town switches to collection and the "time is
 			// up" graphic pops in, then fades out after 1 s.
-			if (mTown.state == Town.WorldState.Normal)
+			if (mTown.state == Town.State.Normal)
 			{
 				mTown.SwitchToCollection();
 				gameTimeIsUpGraphic.gameObject.SetActive(true);
 				// The tween targets the current scale while the scale is then set to one. The
 				// graphic animates from one to its editor-set scale.
-				Go.to(gameTimeIsUpGraphic.transform, 0.5f, new TweenConfig().scale(gameTimeIsUpGraphic.transform.localScale, false).setEaseType(GoEaseType.BackOut).setDelay(0.01f));
-				Go.to(gameTimeIsUpGraphic, 0.5f, new TweenConfig().floatProp("alpha", 0f, false).setEaseType(GoEaseType.Linear).setDelay(1f));
+				Go.to(gameTimeIsUpGraphic.transform, 0.5f, new TweenConfig().scale(gameTimeIsUpGraphic.transform.localScale, false).setEaseType(EaseType.BackOut).setDelay(0.01f));
+				Go.to(gameTimeIsUpGraphic, 0.5f, new TweenConfig().floatProp("alpha", 0f, false).setEaseType(EaseType.Linear).setDelay(1f));
 				gameTimeIsUpGraphic.transform.localScale = Vector3.one;
 			}
 			else if (MoneyChest.outstandingLevelEndPickups <= 0 && Payment.outstandingPayments <= 0)
@@ -483,12 +483,12 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		PopScore( FINISH_PART_DELAY );
 		// The icon's target scale is its editor scale, so it pops from one back to that scale. The
 		// same pattern is used for the buttons, which start at 0.01.
-		Go.to( finishedExperienceIcon, FINISH_PART_LENGTH, new TweenConfig().scale(finishedExperienceIcon.localScale, false).setEaseType(GoEaseType.BackOut).setDelay(FINISH_PART_DELAY * 2) );
+		Go.to( finishedExperienceIcon, FINISH_PART_LENGTH, new TweenConfig().scale(finishedExperienceIcon.localScale, false).setEaseType(EaseType.BackOut).setDelay(FINISH_PART_DELAY * 2) );
 		finishedExperienceIcon.localScale = Vector3.one;
 		// Buttons intro animation
-		Go.to( finishedContinueButton.transform, FINISH_PART_LENGTH, new TweenConfig().scale(finishedContinueButton.transform.localScale, false).setEaseType(GoEaseType.BackOut).setDelay(FINISH_PART_DELAY * 3.5f) );
+		Go.to( finishedContinueButton.transform, FINISH_PART_LENGTH, new TweenConfig().scale(finishedContinueButton.transform.localScale, false).setEaseType(EaseType.BackOut).setDelay(FINISH_PART_DELAY * 3.5f) );
 		finishedContinueButton.transform.localScale = Vector3.one * 0.01f;
-		Go.to( finishedCityButton.transform, FINISH_PART_LENGTH, new TweenConfig().scale(finishedCityButton.transform.localScale, false).setEaseType(GoEaseType.BackOut).setDelay(FINISH_PART_DELAY * 3.5f) );
+		Go.to( finishedCityButton.transform, FINISH_PART_LENGTH, new TweenConfig().scale(finishedCityButton.transform.localScale, false).setEaseType(EaseType.BackOut).setDelay(FINISH_PART_DELAY * 3.5f) );
 		finishedCityButton.transform.localScale = Vector3.one * 0.01f;
 		// Set label texts
 		finishedNewUpgradesLabel.text = newUpgrades + " new upgrades!";
@@ -511,7 +511,7 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		if (oldXPProgress >= 0)
 		{
 			finishedXPSlider.sliderValue = 0;
-			Go.to(finishedXPSlider, FINISH_PART_LENGTH, new TweenConfig().floatProp("sliderValue", CityInfo.GetCurrentXPProgress(), false ).setEaseType(GoEaseType.CubicOut).setDelay( FINISH_PART_DELAY * 3 ));
+			Go.to(finishedXPSlider, FINISH_PART_LENGTH, new TweenConfig().floatProp("sliderValue", CityInfo.GetCurrentXPProgress(), false ).setEaseType(EaseType.CubicOut).setDelay( FINISH_PART_DELAY * 3 ));
 			Go.to( mFinishValueHolder, FINISH_PART_LENGTH, new TweenConfig().intProp("xp", CityInfo.GetCurrentXP(), false).setDelay( FINISH_PART_DELAY * 3 ) );
 			finishedExperienceProgressLabel.text = "/" + CityInfo.GetCurrentXPRequirement() + " XP";
 		}
@@ -525,7 +525,7 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		if ( newUpgrades > 0 )
 		{
 			finishedNewUpgrades.SetActive(true);
-			Go.to( finishedNewUpgrades.transform, FINISH_PART_LENGTH, new TweenConfig().scale(Vector3.one, false).setEaseType(GoEaseType.BackOut).setDelay(FINISH_PART_DELAY * 4) );
+			Go.to( finishedNewUpgrades.transform, FINISH_PART_LENGTH, new TweenConfig().scale(Vector3.one, false).setEaseType(EaseType.BackOut).setDelay(FINISH_PART_DELAY * 4) );
 			finishedNewUpgrades.transform.localScale = Vector3.one * 0.01f;
 		}
 		else
@@ -540,7 +540,7 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 			finishedCityButton.gameObject.SetActive(true);
 			finishedNewCity.SetActive(true);
 			finishedNewUpgrades.SetActive(false);
-			Go.to( finishedNewCity.transform, FINISH_PART_LENGTH, new TweenConfig().scale(Vector3.one, false).setEaseType(GoEaseType.BackOut).setDelay( FINISH_PART_DELAY * 4) );
+			Go.to( finishedNewCity.transform, FINISH_PART_LENGTH, new TweenConfig().scale(Vector3.one, false).setEaseType(EaseType.BackOut).setDelay( FINISH_PART_DELAY * 4) );
 			finishedNewCity.transform.localScale = Vector3.one * 0.01f;
 			UIImageButton button = finishedContinueButton.GetComponent<UIImageButton>();
 			button.normalSprite = "btn_orange";
@@ -619,7 +619,7 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		}
 		Go.to( mFinishValueHolder, FINISH_PART_LENGTH, new TweenConfig().intProp("score", mTown.score + bonus, false).setDelay( delay ) )
 		.setOnCompleteHandler ( Finished_AddBonusScore );
-		Go.to( finishedScoreIcon, FINISH_PART_LENGTH, new TweenConfig().scale(finishedScoreIcon.localScale, false).setEaseType(GoEaseType.BackOut).setDelay(delay) );
+		Go.to( finishedScoreIcon, FINISH_PART_LENGTH, new TweenConfig().scale(finishedScoreIcon.localScale, false).setEaseType(EaseType.BackOut).setDelay(delay) );
 		finishedScoreIcon.localScale = Vector3.one;
 	}
 

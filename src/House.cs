@@ -102,7 +102,7 @@ public const float WISH_REPEAT_BLINK_TIME = 5.0f;
 	public House(Tile tile, int gid) : base(tile)
 	{
 		// Payment prefab.
-		payment = new Payment(tile.neighbours[(int)Tile.Side.down]);
+		payment = new Payment(tile.neighbours[Tile.DIRECTION_SOUTH]);
 		payment.isVisible = false;
 		
 		

@@ -22,7 +22,7 @@ public class IceTypeSwitcher : FContainer
 	{
 		mDepot = depot;
 		
-		int numIceTypes = Enum.GetNames(typeof(Ice.Type)).Length;
+		int numIceTypes = new System.Collections.Generic.HashSet<Ice.Type>((Ice.Type[])Enum.GetValues(typeof(Ice.Type))).Count;
 		
 		mButtons = new FButton[numIceTypes];
 		

@@ -14,7 +14,7 @@ public class MoneyChest: Pickup
 		spineSprite = new GSpineSprite("chest");
 		spineSprite.color = UnityEngine.Color.gray;
 		AddChild(spineSprite);
-		spineSprite.SetPosition(new UnityEngine.Vector2(0.0f, -(Tile.SIZE/2.0f) * 0.6f));
+		spineSprite.SetPosition(new UnityEngine.Vector2(0.0f, -(Tile.TILE_SIZE/2.0f) * 0.6f));
 		spineSprite.Play("idle", true);
 		
 		if (mTile.truck != null)

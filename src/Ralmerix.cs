@@ -47,7 +47,7 @@ public class Ralmerix : MonoBehaviour {
 			for (int i=0;i<u.Length;++i) {
 				// Only upgrades from cities below the target that are part of a requirement or
 				// follow-up chain and not yet bought are applied.
-				if(u[i] != null && u[i].cityRequirement < city && !u[i].purchased && (u[i].requirement != Purchases.UpgradeType.None || u[i].followUp != Purchases.UpgradeType.None)) {
+				if(u[i] != null && u[i].cityRequirement < city && !u[i].purchased && (u[i].requirement != Purchases.Upgrades.None || u[i].followUp != Purchases.Upgrades.None)) {
 					u[i].Apply();
 				}
 			}

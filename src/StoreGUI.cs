@@ -332,6 +332,7 @@ public class StoreGUI : MonoBehaviour {
 	{
 		// Slots start at 1, so the tab index is slot - 1.
 		int givenTab = (int)givenSlot - 1;
+		mCurrentTabIndex = givenTab;
 		FixGridBounds(givenSlot);
 		
 		Vector3 offset = dp.GetBoundConstraintOffset();
@@ -433,7 +434,7 @@ public class StoreGUI : MonoBehaviour {
 				Debug.Log("followup: " + Purchases.GetUpgrade(givenItem).followUp);
 				// With no follow-up, the item is kept so its card stays listed. Otherwise the same
 				// card is reused for the follow-up if it can be bought.
-				if(Purchases.GetUpgrade(givenItem).followUp == Purchases.Upgrades.NONE)
+				if(Purchases.GetUpgrade(givenItem).followUp == Purchases.Upgrades.None)
 				{
 					Purchases.GetUpgrade(givenItem).keep = true;
 				}

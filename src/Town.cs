@@ -351,8 +351,8 @@ public class Town: FContainer
 		// Tile rows grow downward while screen y grows upward, so the lower-left corner of the map
 		// is grid row townHeight - 1.
 		Vector2 startPos = GetPositionForTilePosition(0, townHeight - 1);
-		startPos.x -= Tile.SIZE/2;
-		startPos.y -= Tile.SIZE/2;
+		startPos.x -= Tile.TILE_SIZE/2;
+		startPos.y -= Tile.TILE_SIZE/2;
 		Vector2 clickPos = GlobalToLocal(pos);
 
 		// Casting to int truncates toward zero, so points up to one tile left of or below the map
@@ -360,8 +360,8 @@ public class Town: FContainer
 		int clickX = (int)(clickPos.x - startPos.x);
 		int clickY = (int)(clickPos.y - startPos.y);
 
-		int gridX = clickX / (int)Tile.SIZE;
-		int gridY = clickY / (int)Tile.SIZE;
+		int gridX = clickX / (int)Tile.TILE_SIZE;
+		int gridY = clickY / (int)Tile.TILE_SIZE;
 		
 		if (gridX >= 0 && gridX < townWidth && gridY >= 0 && gridY < townHeight)
 		{
@@ -378,13 +378,13 @@ public class Town: FContainer
 
 	public Vector2 GetPositionForTilePosition(int posX, int posY)
 	{
-		float x = Tile.SIZE * posX;
+		float x = Tile.TILE_SIZE * posX;
 		// Flips grid rows so row 0 is drawn at the top.
-		float y = Tile.SIZE * (townHeight - posY - 1);
+		float y = Tile.TILE_SIZE * (townHeight - posY - 1);
 		
 		// Centres the map on the origin; for width 10 the first column sits at -4.5 tiles.
-		x -= ((float)townWidth/2 - 0.5f) * Tile.SIZE;
-		y -= ((float)townHeight/2 - 0.5f) * Tile.SIZE;
+		x -= ((float)townWidth/2 - 0.5f) * Tile.TILE_SIZE;
+		y -= ((float)townHeight/2 - 0.5f) * Tile.TILE_SIZE;
 		
 		return new Vector2(x, y);
 	}

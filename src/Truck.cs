@@ -328,7 +328,7 @@ public class Truck : StateMachineFutile, IIceReporter
 							break;
 						}
 					}
-					else if (this.mCurrentTarget.type == Target.Type.Interaction)
+					else if (this.mCurrentTarget.type == Target.Type.Building)
 					{
 						// Reaching an interaction target stops the truck. Its building then moves
 						// it on through BuildingStarts and BuildingDone, or the player does with
@@ -419,7 +419,7 @@ public class Truck : StateMachineFutile, IIceReporter
 				return true;
 			}
 			// Only one interaction is allowed per tile visit; NextTile resets the count.
-			if (nextTarget.type == Target.Type.Interaction && this.mCurrentInteractionCount == 0 && nextTarget.building.WantsTruck(this))
+			if (nextTarget.type == Target.Type.Building && this.mCurrentInteractionCount == 0 && nextTarget.building.WantsTruck(this))
 			{
 				this.mCurrentTarget = nextTarget;
 				return true;

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Runs the level's colour waves. When the town's wish timer passes a wave's time, the wave runs for its duration:
+/// the wave effect shows its colour and every house without a wish wishes for that colour. Like the houses' own
+/// wishes, the waves come round again every levelLength.
+/// </summary>
+public class Wave : FNode
+{
+	private Town mTown;
+	private GameInterfaceController mGameIC;
+	private List<Wish> mWishes = new List<Wish>();
+	private List<House> mHouses;
+	private Wish mRunning;
+
+	public Wave(Town town, GameInterfaceController gameIC)
+	{
+		mTown = town;
+		mGameIC = gameIC;
+		ListenForUpdate(Update);
+	}
+
+	/// <summary>
+	/// A Wish.Type.Wave wish: its colour, its time, and its duration in data.
+	/// </summary>
+	public void AddWish(Wish wish)
+	{
+		mWishes.Add(wish);
+	}
+
+	private void Update()
+	{
+		// Waves end with the ice, like the wish timer they follow.
+		Wish running = null;
+		float time = mTown.wishTimer % mTown.levelLength;
+		for (int i = 0; i < mWishes.Count && mTown.iceHeap.energy > 0; i++)
+		{
+			if (time > mWishes[i].time && time <= mWishes[i].time + (int)mWishes[i].data)
+			{
+				running = mWishes[i];
+			}
+		}
+
+		if (running != mRunning)
+		{
+			mRunning = running;
+			if (mRunning != null)
+			{
+				mGameIC.waveHolder.Show(mRunning.iceType);
+			}
+			else
+			{
+				mGameIC.waveHolder.Hide();
+			}
+		}
+
+		if (mRunning != null && !ICDMain.isPaused && mTown.areNormalWishesEnabled)
+		{
+			foreach (House house in GetHouses())
+			{
+				if (house.currentState.Equals(Building.BuildingState.Nothing))
+				{
+					house.SpawnWish(new Wish(Wish.Type.Normal, mRunning.iceType, mRunning.time));
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The town's houses, gathered the first time a wave runs, once the town is built.
+	/// </summary>
+	private List<House> GetHouses()
+	{
+		if (mHouses == null)
+		{
+			mHouses = new List<House>();
+			for (int x = 0; x < mTown.townWidth; x++)
+			{
+				for (int y = 0; y < mTown.townHeight; y++)
+				{
+					House house = mTown.GetWishBuilding(x, y);
+					if (house != null)
+					{
+						mHouses.Add(house);
+					}
+				}
+			}
+		}
+		return mHouses;
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Futile 2D scene graph (its FDrawingSprite extension): a coloured quad of a drawing. Rendering and
+// sound are not rebuilt.
+using UnityEngine;
+
+public class FDrawingQuad
+{
+	private Color mColor;
+
+	public FDrawingQuad()
+	{
+	}
+
+	public void SetColor(Color color)
+	{
+		mColor = color;
+	}
+}

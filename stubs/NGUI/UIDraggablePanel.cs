@@ -1,0 +1,62 @@
+// Stand-in for the NGUI UI toolkit (2.x): a clipped panel whose contents scroll by moving the panel against its clip
+// area.
+using UnityEngine;
+
+/// <summary>
+/// Scrolls the UIPanel on its object: moving the panel's transform and shifting its clip area back by the same amount
+/// keeps the visible area in place while the contents move. Drag input comes through Press from the contents.
+/// </summary>
+public class UIDraggablePanel : MonoBehaviour
+{
+	/// <summary>True while the contents are pressed.</summary>
+	protected bool mPressed;
+
+	UIPanel mPanel;
+
+	public UIPanel panel
+	{
+		get
+		{
+			if (mPanel == null)
+				mPanel = GetComponent<UIPanel>();
+			return mPanel;
+		}
+	}
+
+	public bool pressed { get { return mPressed; } }
+
+	/// <summary>The box around the panel's widgets, in the panel's space.</summary>
+	public virtual Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
+
+	/// <summary>The contents were pressed (true) or released (false).</summary>
+	public virtual void Press(bool isPressed)
+	{
+		mPressed = isPressed;
+	}
+
+	/// <summary>Moves the contents by relative, keeping the visible area where it is.</summary>
+	public virtual void MoveRelative(Vector3 relative)
+	{
+		transform.localPosition += relative;
+		Vector4 cr = panel.clipRange;
+		cr.x -= relative.x;
+		cr.y -= relative.y;
+		panel.clipRange = cr;
+	}
+
+	/// <summary>
+	/// Scrolls back to the start: on each axis where the contents overflow the clip area, their left or top edge
+	/// goes to the area's left or top edge.
+	/// </summary>
+	public virtual void ResetPosition()
+	{
+		Bounds b = bounds;
+		Vector4 cr = panel.clipRange;
+		Vector3 move = Vector3.zero;
+		if (b.size.x > cr.z)
+			move.x = cr.x - cr.z * 0.5f - b.min.x;
+		if (b.size.y > cr.w)
+			move.y = cr.y + cr.w * 0.5f - b.max.y;
+		MoveRelative(move);
+	}
+}

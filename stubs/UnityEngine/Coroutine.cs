@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine (UnityEngine): a running coroutine (a stack of nested iterators and what it waits on);
+// Engine resumes it in the frame loop. Rendering and sound are not rebuilt.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour mOwner;
+		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+		/// <summary>What the last yield returned.</summary>
+		internal object mWait;
+		/// <summary>The frame of the last yield.</summary>
+		internal int mFrame;
+		internal bool mDone;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			mOwner = owner;
+			mStack.Push(routine);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine (UnityEngine): text assets read from the Resources folder of the output
+// (Engine.resourcesPath). Rendering and sound are not rebuilt.
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		/// <summary>The TextAsset at the path (no extension, '/' separated), or null when there is none.</summary>
+		public static Object Load(string path)
+		{
+			string dir = Path.Combine(Engine.resourcesPath, Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir))
+				return null;
+			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
+				if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
+					return new TextAsset(Path.GetFileName(path), File.ReadAllText(f));
+			return null;
+		}
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (UnityEngine): the screen size, set by the host. Rendering and sound are not rebuilt.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get; private set; } = 640;
+		public static int height { get; private set; } = 960;
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+	}
+}
