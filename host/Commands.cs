@@ -122,17 +122,28 @@ public class Commands
 	/// </summary>
 	static Vector3 ToScreen(float x, float y)
 	{
-		World world = World.instance;
-		if (ICDMain.instance == null || world == null || world.main != ICDMain.instance || world.town == null)
+		Town town = LoadedTown();
+		if (town == null)
 			return new Vector3(x, y, 0f);
-		Town town = world.town;
 		Vector2 origin = town.GetPositionForTilePosition(0, 0);
 		Vector2 step = town.GetPositionForTilePosition(1, 1) - origin;
 		Vector2 screen = town.LocalToScreen(new Vector2(origin.x + x * step.x, origin.y + y * step.y));
 		return new Vector3(screen.x, screen.y, 0f);
 	}
 
-	/// <summary>Prints the clickable objects NGUI would deliver to, and the texts of the labels on screen.</summary>
+	/// <summary>The town of the running level, or null.</summary>
+	static Town LoadedTown()
+	{
+		World world = World.instance;
+		if (ICDMain.instance == null || world == null || world.main != ICDMain.instance)
+			return null;
+		return world.town;
+	}
+
+	/// <summary>
+	/// Prints the clickable objects NGUI would deliver to and the texts of the labels on screen; during a level also
+	/// what the town shows, by tile column and row: trucks (with their ice), wishes, coins to tap and pickups.
+	/// </summary>
 	void Show()
 	{
 		List<GameObject> buttons = new List<GameObject>();
@@ -152,6 +163,41 @@ public class Commands
 			mOut.WriteLine("button " + Name(go, buttons));
 		foreach (GameObject go in labels)
 			mOut.WriteLine("label " + Name(go, labels) + ": " + go.GetComponent<UILabel>().text.Replace("\n", "\\n"));
+		Town town = LoadedTown();
+		if (town == null || town.spawn == null || town.spawn.trucks == null)
+			return;
+		foreach (Truck truck in town.spawn.trucks)
+		{
+			if (truck != null && truck.currentTile != null)
+				mOut.WriteLine("truck " + At(truck.currentTile) + " ice " + truck.GetIceAmount() + " " + truck.iceType);
+		}
+		for (int y = 0; y < town.townHeight; y++)
+		{
+			for (int x = 0; x < town.townWidth; x++)
+			{
+				Tile tile = town.GetTile(x, y);
+				House house = tile.building as House;
+				foreach (Ice.Type type in new HashSet<Ice.Type>((Ice.Type[])Enum.GetValues(typeof(Ice.Type))))
+				{
+					if (house != null && house.parentTile == tile && house.CanConsumeIce(type) > 0)
+						mOut.WriteLine("wish " + At(tile) + " " + type);
+				}
+				if (tile.payment != null && tile.payment.active)
+					mOut.WriteLine("coin " + At(tile));
+				if (tile.truckDrivesOver == null)
+					continue;
+				foreach (Delegate handler in tile.truckDrivesOver.GetInvocationList())
+				{
+					if (handler.Target is Pickup)
+						mOut.WriteLine("pickup " + At(tile) + " " + handler.Target.GetType().Name);
+				}
+			}
+		}
+	}
+
+	static string At(Tile tile)
+	{
+		return tile.townX + " " + tile.townY;
 	}
 
 	/// <summary>
@@ -205,7 +251,7 @@ public class Commands
 
 	/// <summary>
 	/// Where NGUI would deliver a click: active, its collider (if any) enabled, not under an anchor parked off screen
-	/// (an offset of a whole screen or more), and not left or right of the screen.
+	/// (an offset of a whole screen or more), drawn by an enabled camera and not left or right of the screen.
 	/// </summary>
 	static bool Deliverable(GameObject go)
 	{
@@ -222,7 +268,7 @@ public class Commands
 		}
 		Camera cam = NGUITools.FindCameraForLayer(go.layer);
 		if (cam == null)
-			return true;
+			return false;
 		float x = cam.WorldToScreenPoint(go.transform.position).x;
 		return x >= -1f && x <= Screen.width + 1f;
 	}

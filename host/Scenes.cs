@@ -49,7 +49,7 @@ public static class Scenes
 		LoadingScreenController loader = screen.AddComponent<LoadingScreenController>();
 		loader.cam = screen.transform.Find("Camera").GetComponent<Camera>();
 		loader.uiCamera = loader.cam.GetComponent<UICamera>();
-		GameObject parent = Obj("loadingParent", screen);
+		GameObject parent = Off(Obj("loadingParent", screen));
 		loader.loadingParent = parent;
 		loader.outerCircle = Sprite("outerCircle", parent).transform;
 		loader.innerCircle = Sprite("innerCircle", parent).transform;

@@ -68,10 +68,10 @@ public class Depot : Building, FCapturedTouchableInterface, FSingleTouchableInte
 		mProgressBackground = new FSprite("gui/depot_loading");
 		ICDMain.stageOverlay.AddChild(mProgressBackground);
 		// The progress bar lives on the overlay stage, so it is placed with global coordinates
-		// from LocalToGlobal instead of town-local ones.
+		// from the town's LocalToGlobal instead of town-local ones.
 		ICDMain.stageOverlay.AddChild(mProgressSprite);
 		
-		Vector2 pos = LocalToGlobal(GetPosition());
+		Vector2 pos = tile.town.LocalToGlobal(GetPosition());
 		
 		mProgressBackground.SetPosition(pos);
 		mProgressSprite.SetPosition(pos);

@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the level's colour waves. When the town's wish timer passes a wave's time, the wave runs for its duration:
-/// the wave effect shows its colour and every house without a wish wishes for that colour. Like the houses' own
-/// wishes, the waves come round again every levelLength.
+/// the wave effect shows its colour, and every house without a wish wishes for that colour, again after each
+/// delivery, until the wave ends and takes its unserved wishes with it. Like the houses' own wishes, the waves come
+/// round again every levelLength.
 /// </summary>
 public class Wave : FNode
 {
@@ -13,6 +14,8 @@ public class Wave : FNode
 	private List<Wish> mWishes = new List<Wish>();
 	private List<House> mHouses;
 	private Wish mRunning;
+	private Wish mWaveWish;
+	private HashSet<House> mWished = new HashSet<House>();
 
 	public Wave(Town town, GameInterfaceController gameIC)
 	{
@@ -44,27 +47,48 @@ public class Wave : FNode
 
 		if (running != mRunning)
 		{
+			End();
 			mRunning = running;
 			if (mRunning != null)
 			{
+				mWaveWish = new Wish(Wish.Type.Normal, mRunning.iceType, mRunning.time);
 				mGameIC.waveHolder.Show(mRunning.iceType);
-			}
-			else
-			{
-				mGameIC.waveHolder.Hide();
 			}
 		}
 
-		if (mRunning != null && !ICDMain.isPaused && mTown.areNormalWishesEnabled)
+		if (mRunning != null)
 		{
+			bool wishing = !ICDMain.isPaused && mTown.areNormalWishesEnabled;
 			foreach (House house in GetHouses())
 			{
-				if (house.currentState.Equals(Building.BuildingState.Nothing))
+				if (wishing && house.currentState.Equals(Building.BuildingState.Nothing))
 				{
-					house.SpawnWish(new Wish(Wish.Type.Normal, mRunning.iceType, mRunning.time));
+					house.SpawnWish(mWaveWish);
+					mWished.Add(house);
+				}
+				else if (!house.currentState.Equals(Building.BuildingState.HasWish))
+				{
+					// Served (or never wished), so a later wish of this house is its own.
+					mWished.Remove(house);
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// The wave's wishes that no truck has served by the end go away with it.
+	/// </summary>
+	private void End()
+	{
+		foreach (House house in mWished)
+		{
+			if (house.currentState.Equals(Building.BuildingState.HasWish))
+			{
+				house.currentState = Building.BuildingState.Nothing;
+			}
+		}
+		mWished.Clear();
+		mGameIC.waveHolder.Hide();
 	}
 
 	/// <summary>
@@ -80,7 +104,7 @@ public class Wave : FNode
 				for (int y = 0; y < mTown.townHeight; y++)
 				{
 					House house = mTown.GetWishBuilding(x, y);
-					if (house != null)
+					if (house != null && !mHouses.Contains(house))
 					{
 						mHouses.Add(house);
 					}

@@ -27,3 +27,6 @@ public static class AdColony
 		OnVideoFinished(true);
 	}
 }
+
+/// <summary>The kinds of AdColony video zone.</summary>
+public enum ADCVideoZoneType { None, Interstitial, V4VC }
