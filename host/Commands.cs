@@ -141,7 +141,8 @@ public class Commands
 	}
 
 	/// <summary>
-	/// Prints the clickable objects NGUI would deliver to and the texts of the labels on screen; during a level also
+	/// Prints the clickable objects NGUI would deliver to and the texts of the labels drawn (their panel, if any, is
+	/// enabled); during a level also
 	/// what the town shows, by tile column and row: trucks (with their ice), wishes, coins to tap and pickups.
 	/// </summary>
 	void Show()
@@ -156,7 +157,8 @@ public class Commands
 				|| go.GetComponent<SignalButton>() != null || go.GetComponent<Button>() != null)
 				buttons.Add(go);
 			UILabel label = go.GetComponent<UILabel>();
-			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+			UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && (panel == null || panel.enabled))
 				labels.Add(go);
 		}
 		foreach (GameObject go in buttons)

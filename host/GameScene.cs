@@ -150,6 +150,9 @@ public static class GameScene
 		gic.finishedCityButton.transform.localPosition = new Vector3(-150f, -400f, 0f);
 		gic.finishedPostFacebookButton = Signal("finishedPostFacebookButton", finished);
 		gic.finishedWatchVideoButton = Signal("finishedWatchVideoButton", finished);
+		// Never connected (the coin offers below took their place), so they stay hidden.
+		Off(gic.finishedPostFacebookButton.gameObject);
+		Off(gic.finishedWatchVideoButton.gameObject);
 
 		GameEndSlotsController slots = Add<GameEndSlotsController>("finishedGameEndSlotsController", finished);
 		gic.finishedGameEndSlotsController = slots;

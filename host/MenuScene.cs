@@ -197,6 +197,8 @@ public static class MenuScene
 
 		store.storeTabsContainerGO = Obj("storeTabsContainerGO", storeInterface);
 		store.storeTabsGO = Obj("storeTabsGO", store.storeTabsContainerGO);
+		// StoreGUI lays the tabs out rightwards from here, the screen's left edge less a margin.
+		store.storeTabsGO.transform.localPosition = new Vector3(10f - SCREEN_WIDTH * 0.5f, 450f, 0f);
 		foreach (Purchases.SlotType slot in new Purchases.SlotType[] { Purchases.SlotType.Truck, Purchases.SlotType.Depot, Purchases.SlotType.Skins, Purchases.SlotType.Special, Purchases.SlotType.IAP })
 		{
 			Button tabButton = MenuButton(slot + "Tab", store.storeTabsGO, Menu.ButtonType.Tab, menu, store);

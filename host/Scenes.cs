@@ -55,16 +55,18 @@ public static class Scenes
 		loader.innerCircle = Sprite("innerCircle", parent).transform;
 		loader.ice = Sprite("ice", parent);
 		loader.loading = Label("loading", parent, "Loading...");
-		loader.infoBackground = Sprite("infoBackground", parent);
-		loader.infoText = Label("infoText", parent);
-		loader.infoImage = Sprite("infoImage", parent);
-		loader.meltmeter = Obj("meltmeter", parent);
-		loader.party = Obj("party", parent);
-		loader.resetPath = Obj("resetPath", parent);
-		loader.extendPath = Obj("extendPath", parent);
-		loader.pickups = Obj("pickups", parent);
-		loader.teleporter = Obj("teleporter", parent);
-		loader.teleporter2 = Obj("teleporter2", parent);
+		// A level's tip stays on screen, over the game's start popup, after the loading parts have gone.
+		loader.infoBackground = Sprite("infoBackground", screen);
+		loader.infoText = Label("infoText", screen);
+		loader.infoImage = Sprite("infoImage", screen);
+		loader.infoBackground.enabled = loader.infoText.enabled = loader.infoImage.enabled = false;
+		loader.meltmeter = Off(Obj("meltmeter", screen));
+		loader.party = Off(Obj("party", screen));
+		loader.resetPath = Off(Obj("resetPath", screen));
+		loader.extendPath = Off(Obj("extendPath", screen));
+		loader.pickups = Off(Obj("pickups", screen));
+		loader.teleporter = Off(Obj("teleporter", screen));
+		loader.teleporter2 = Off(Obj("teleporter2", screen));
 
 		GameObject music = Obj("BackgroundMusic", null, typeof(AudioSource));
 		music.AddComponent<BackgroundMusic>().clips = new AudioClip[] {
