@@ -142,8 +142,8 @@ public class Commands
 
 	/// <summary>
 	/// Prints the clickable objects NGUI would deliver to and the texts of the labels drawn (their panel, if any, is
-	/// enabled); during a level also
-	/// what the town shows, by tile column and row: trucks (with their ice), wishes, coins to tap and pickups.
+	/// enabled); during a level also what the town shows, by tile column and row: trucks (with their ice), wishes,
+	/// coins to tap and pickups.
 	/// </summary>
 	void Show()
 	{

@@ -164,7 +164,9 @@ public static class MenuScene
 		Btn("ShowDailyGiftDebug", debugPanel, menuGO);
 		GameObject levelPanel = Anchor("levelPanelGO", root, 0f, 1f);
 		debug.levelPanelGO = levelPanel;
-		Obj("Grid", levelPanel).AddComponent<UIGrid>().cellHeight = 100f;
+		UIGrid levelGrid = Obj("Grid", levelPanel).AddComponent<UIGrid>();
+		levelGrid.arrangement = UIGrid.Arrangement.Vertical;
+		levelGrid.cellHeight = 100f;
 		Btn("CancelPopups", levelPanel, menuGO);
 		debug.iapPardonGO = Anchor("iapPardonGO", root, 0f, 1f);
 		Btn("CancelPopups", debug.iapPardonGO, menuGO);
@@ -290,7 +292,9 @@ public static class MenuScene
 		GameObject go = Btn(method, parent, target);
 		Sprite("Background", go);
 		Sprite("Off", go);
-		go.AddComponent<UIImageButtonExt>().childSprite = "Off";
+		UIImageButtonExt image = go.AddComponent<UIImageButtonExt>();
+		image.childSprite = "Off";
+		image.disableChildOnPress = true;
 		return go;
 	}
 

@@ -25,6 +25,7 @@ public static class Scenes
 		Screen.SetResolution(SCREEN_WIDTH, SCREEN_HEIGHT, true);
 		Debug.isDebugBuild = options.debug;
 		ResetStatics(typeof(Menu).Assembly);
+		ResetStatics(typeof(FB).Assembly);
 		if (options.levelsUrl != null)
 		{
 			World.loadFromWeb = true;
@@ -77,14 +78,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The game keeps its state in static fields, which a new process would start afresh: each is set to its default
-	/// and the type's static initializer runs again.
+	/// The game and its libraries keep their state in static fields, which a new process would start afresh: each is
+	/// set to its default and the type's static initializer runs again. The engine resets its own (Engine.Reset).
 	/// </summary>
 	static void ResetStatics(Assembly assembly)
 	{
 		foreach (Type type in assembly.GetTypes())
 		{
-			if (type.ContainsGenericParameters)
+			if (type.ContainsGenericParameters || type.Namespace == "UnityEngine")
 				continue;
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
@@ -94,7 +95,7 @@ public static class Scenes
 		}
 		foreach (Type type in assembly.GetTypes())
 		{
-			if (type.ContainsGenericParameters || type.TypeInitializer == null)
+			if (type.ContainsGenericParameters || type.TypeInitializer == null || type.Namespace == "UnityEngine")
 				continue;
 			// Reflection will not run a static initializer twice; a call from a dynamic method does.
 			DynamicMethod rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);

@@ -31,7 +31,19 @@ public static class FB
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
 	{
-		onInitComplete();
+		// The SDK loads in the background: init completes after the caller has returned.
+		new GameObject("FacebookLoader").AddComponent<Loader>().done = onInitComplete;
+	}
+
+	private class Loader : MonoBehaviour
+	{
+		public InitDelegate done;
+
+		void Start()
+		{
+			done();
+			Destroy(gameObject);
+		}
 	}
 
 	public static void Login(string scope, FacebookDelegate callback)

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): a download by HTTP GET (System.Net.Http, on a background task);
-// a coroutine yielding it resumes when it is done. Rendering and sound are not rebuilt.
+// Stand-in for the Unity engine (UnityEngine): a download by HTTP GET from this machine (loopback) only
+// (System.Net.Http, on a background task); a coroutine yielding it resumes when it is done. Rendering and sound are
+// not rebuilt.
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -15,6 +16,12 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
+			// Only this machine (loopback) is reached; a download from elsewhere fails at once.
+			if (!new System.Uri(url).IsLoopback)
+			{
+				mTask = Task.FromException<byte[]>(new HttpRequestException("no network: " + url));
+				return;
+			}
 			mTask = Task.Run(async () =>
 			{
 				using (HttpResponseMessage r = await sClient.GetAsync(url))
