@@ -22,11 +22,9 @@ namespace UnityEngine
 		[Obsolete("Use gameObject.SetActive")]
 		public bool active { get { return mGameObject.active; } set { mGameObject.active = value; } }
 
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }

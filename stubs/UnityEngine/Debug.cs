@@ -9,7 +9,6 @@ namespace UnityEngine
 		public static bool isDebugBuild { get; set; }
 
 		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
-		public static void LogWarning(object message) { Console.Out.WriteLine(message ?? "Null"); }
 		public static void LogError(object message) { Console.Out.WriteLine(message ?? "Null"); }
 	}
 }

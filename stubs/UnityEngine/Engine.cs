@@ -126,7 +126,6 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Input.Reset();
 			Time.deltaTime = Time.time = Time.realtimeSinceStartup = 0f;
-			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 		}
@@ -137,7 +136,6 @@ namespace UnityEngine
 		public static void Frame(float seconds)
 		{
 			sFrame++;
-			Time.frameCount = sFrame;
 			Input.NextFrame();
 			Time.realtimeSinceStartup += seconds;
 			float dt = seconds * Time.timeScale;
@@ -603,7 +601,7 @@ namespace UnityEngine
 				else if (w is WaitForEndOfFrame)
 					go = phase == 2;
 				else
-					go = phase == 1 && c.mFrame < sFrame && !(w is WWW && !((WWW)w).isDone) && !(w is Coroutine && !((Coroutine)w).mDone);
+					go = phase == 1 && c.mFrame < sFrame && !(w is WWW && !((WWW)w).WaitDone()) && !(w is Coroutine && !((Coroutine)w).mDone);
 				if (go)
 					Step(c);
 			}

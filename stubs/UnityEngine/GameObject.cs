@@ -18,8 +18,6 @@ namespace UnityEngine
 		internal bool mDying;
 		string mTag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			mName = name;

@@ -47,7 +47,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		P = 112,
 		S = 115

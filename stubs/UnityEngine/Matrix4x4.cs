@@ -8,11 +8,6 @@ namespace UnityEngine
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
 
-		public static Matrix4x4 identity
-		{
-			get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; }
-		}
-
 		public static Matrix4x4 Scale(Vector3 s)
 		{
 			return new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1f };

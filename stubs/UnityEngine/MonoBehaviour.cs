@@ -16,8 +16,6 @@ namespace UnityEngine
 		/// <summary>Stops coroutines started by name; none are, so it does nothing (as in Unity for routines started from an IEnumerator).</summary>
 		public void StopCoroutine(string methodName) { }
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
 		/// <summary>Calls the method by name (private included) after the delay in scaled seconds.</summary>
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 

@@ -87,9 +87,7 @@ namespace UnityEngine
 				p.mChildren.Add(this);
 		}
 
-		public Transform root { get { return mParent is null ? this : mParent.root; } }
 		public int childCount { get { return mChildren.Count; } }
-		public Transform GetChild(int index) { return mChildren[index]; }
 
 		/// <summary>The direct child with the name, or a path of names joined by '/'; null when missing.</summary>
 		public Transform Find(string name)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): a download by HTTP GET from this machine (loopback) only
-// (System.Net.Http, on a background task); a coroutine yielding it resumes when it is done. Rendering and sound are
-// not rebuilt.
+// (System.Net.Http, on a background task); a coroutine yielding it resumes in the next frame, which waits for it.
+// Rendering and sound are not rebuilt.
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -34,6 +34,12 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return mTask.IsCompleted; } }
+
+		/// <summary>Frames are simulated and run faster than a download: the frame waits for it (10 s at most).</summary>
+		internal bool WaitDone()
+		{
+			return ((System.IAsyncResult)mTask).AsyncWaitHandle.WaitOne(10000);
+		}
 
 		/// <summary>Null on success, else the HTTP status or the failure (the body of an HTTP error stays in text).</summary>
 		public string error
