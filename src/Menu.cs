@@ -518,6 +518,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	public void ToggleOverlay(bool state) {
+		mPopupState = state;
 		if(state) {
 			Go.to(overlayGO.GetComponent<UISprite>(), 0.3f, new TweenConfig().floatProp("alpha", 0.5f));
 			Go.to(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 0.0f)).
