@@ -22,6 +22,31 @@ public class GameSession
 		mCommands = new Commands(log);
 	}
 
+	/// <summary>The prefs file of a game started on saved prefs.</summary>
+	public static readonly string savedPrefs = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Environment.ProcessId + ".prefs");
+
+	/// <summary>A game started on saved prefs, lines of kind (i or s), key and value.</summary>
+	public static GameSession Saved(bool debug, params string[] prefs)
+	{
+		File.WriteAllLines(savedPrefs, prefs);
+		return new GameSession(debug, savedPrefs);
+	}
+
+	/// <summary>What <c>show</c> prints now.</summary>
+	public string Show()
+	{
+		int from = log.GetStringBuilder().Length;
+		Run("show");
+		return log.ToString().Substring(from);
+	}
+
+	/// <summary>The component T at path under the active object that the path names first.</summary>
+	public T Child<T>(string path) where T : Component
+	{
+		int slash = path.IndexOf('/');
+		return Active(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).GetComponent<T>();
+	}
+
 	/// <summary>Runs host commands, one a line.</summary>
 	public void Run(params string[] lines)
 	{

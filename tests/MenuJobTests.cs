@@ -8,42 +8,13 @@ using Xunit;
 /// Jobs 1 to 11: the persistent objects (loading screen, music) and the Menu scene, each played through the host's
 /// commands and read back from the game.
 /// </summary>
-public class MenuJobTests : IDisposable
+public class MenuJobTests
 {
-	private string mPrefs = Path.GetTempFileName();
-
-	public void Dispose()
-	{
-		File.Delete(mPrefs);
-	}
-
-	/// <summary>A game started on saved prefs, lines of kind (i or s), key and value.</summary>
-	GameSession Start(bool debug, params string[] prefs)
-	{
-		File.WriteAllLines(mPrefs, prefs);
-		return new GameSession(debug, mPrefs);
-	}
-
-	/// <summary>What <c>show</c> prints now.</summary>
-	static string Show(GameSession game)
-	{
-		int from = game.log.GetStringBuilder().Length;
-		game.Run("show");
-		return game.log.ToString().Substring(from);
-	}
-
-	/// <summary>The component T of the active object at parent/child path (as show names it).</summary>
-	static T Child<T>(GameSession game, string path) where T : Component
-	{
-		int slash = path.IndexOf('/');
-		return game.Active(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).GetComponent<T>();
-	}
-
 	[Fact]
 	public void LoadingScreenHoldsALevelTipUntilStart()
 	{
 		// One play of the first city makes level2 next, which has the melt-meter tip.
-		GameSession game = Start(false, "i\tplayed_UrbanCity1\t1");
+		GameSession game = GameSession.Saved(false, "i\tplayed_UrbanCity1\t1");
 		game.Run("click urban1", "wait 0.5", "click StartFutileDev");
 		LoadingScreenController loader = LoadingScreenController.instance;
 		List<string> states = new List<string> { loader.currentState.ToString() };
@@ -70,7 +41,7 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void MusicPlaysClipsInTurnAtTheSavedVolume()
 	{
-		GameSession game = Start(false, "i\tmusic\t0");
+		GameSession game = GameSession.Saved(false, "i\tmusic\t0");
 		AudioSource source = BackgroundMusic.backgroundMusicSource;
 		Assert.Equal(0f, source.volume);
 		string first = source.clip.name;
@@ -84,8 +55,8 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void MainScreenShowsCitiesAndPlayStartsTheNextLevel()
 	{
-		GameSession game = Start(false, "i\txp\t20");
-		string shown = Show(game);
+		GameSession game = GameSession.Saved(false, "i\txp\t20");
+		string shown = game.Show();
 		Assert.Contains("button urban1\n", shown);
 		Assert.DoesNotContain("button urban2\n", shown);
 		Assert.Contains("label Label: 20/35", shown);
@@ -101,10 +72,10 @@ public class MenuJobTests : IDisposable
 		// Enough XP for the second city: it turns purchasable, with its cost, and the city screen shows the badge.
 		CityInfo.AddXP(15);
 		game.Run("click BackToMain", "wait 1");
-		shown = Show(game);
+		shown = game.Show();
 		Assert.Contains("button urban2\n", shown);
 		Assert.Contains("button urban2Price\n", shown);
-		Assert.Equal("50", Child<UILabel>(game, "urban2Price/Label").text);
+		Assert.Equal("50", game.Child<UILabel>("urban2Price/Label").text);
 		game.Run("click urban1", "wait 1");
 		Assert.Equal(-63f, game.Active("NewCityGO").transform.localPosition.y);
 		Assert.Equal(1f, game.Active("NewCityGO").transform.localScale.x, 3);
@@ -120,12 +91,12 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void BuyingACityTakesCoinsOrAsksForMore()
 	{
-		GameSession game = Start(false, "i\txp\t35", "i\tmoney\t40");
-		Assert.Contains("button urban2IAP\n", Show(game));
+		GameSession game = GameSession.Saved(false, "i\txp\t35", "i\tmoney\t40");
+		Assert.Contains("button urban2IAP\n", game.Show());
 		game.Run("click urban2", "wait 1");
-		Assert.Contains("button GetCoins\n", Show(game));
+		Assert.Contains("button GetCoins\n", game.Show());
 		game.Run("click HideGetMoreMoney", "wait 1");
-		Assert.DoesNotContain("button GetCoins\n", Show(game));
+		Assert.DoesNotContain("button GetCoins\n", game.Show());
 
 		Purchases.AddMoney(20);
 		Assert.Equal(1, Purchases.GetMaxRank(Purchases.Stat.Speed));
@@ -139,28 +110,28 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("UrbanCity2"));
 		Assert.Equal(3, Purchases.GetMaxRank(Purchases.Stat.Speed));
 		Assert.Equal("mainmenu-urban-city2", game.Active("urban2").GetComponent<UIImageButton>().normalSprite);
-		Assert.DoesNotContain("button BuyCity\n", Show(game));
+		Assert.DoesNotContain("button BuyCity\n", game.Show());
 	}
 
 	[Fact]
 	public void StoreUpgradeAppliesAndSurvivesARestart()
 	{
-		GameSession game = Start(false, "i\tmoney\t1000");
+		GameSession game = GameSession.Saved(false, "i\tmoney\t1000");
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1", "click 1Speed 1/BuyAnItem", "wait 1");
 		Assert.Equal(810, Purchases.GetMoney());
 		Assert.Equal(1.9f, Purchases.GetTruckStat(Purchases.Stat.Speed), 3);
 		Assert.Equal(1, Purchases.GetTruckRank(Purchases.Stat.Speed));
 		// The card turns to the follow-up, which a second city unlocks.
-		Assert.Equal("Speed 2", Child<UILabel>(game, "1Speed 1/name").text);
-		Assert.Equal("max", Child<UILabel>(game, "1Speed 1/BuyAnItem/price").text);
+		Assert.Equal("Speed 2", game.Child<UILabel>("1Speed 1/name").text);
+		Assert.Equal("max", game.Child<UILabel>("1Speed 1/BuyAnItem/price").text);
 		game.Run("click storeBackButtonGO", "wait 1");
 		Assert.Equal("star_filled", game.Active("speedStarGO").GetComponentsInChildren<UISprite>()[0].spriteName);
 
-		game = new GameSession(false, mPrefs);
+		game = new GameSession(false, GameSession.savedPrefs);
 		Assert.Equal(1.9f, Purchases.GetTruckStat(Purchases.Stat.Speed), 3);
 		Assert.Equal(1, Purchases.GetTruckRank(Purchases.Stat.Speed));
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1");
-		string shown = Show(game);
+		string shown = game.Show();
 		Assert.Contains("label 2Speed 2/name: Speed 2", shown);
 		Assert.DoesNotContain("1Speed 1", shown);
 		Assert.Equal("810", game.Label("moneyLabelGO"));
@@ -169,37 +140,37 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void StoreTabsSwitchGridsAndSkinsAreBoughtAndEquipped()
 	{
-		GameSession game = Start(false);
+		GameSession game = GameSession.Saved(false);
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1", "drag 500 500 400 500 300 500", "wait 1");
-		Assert.Contains("button 54Load Speed 1/BuyAnItem", Show(game));
+		Assert.Contains("button 54Load Speed 1/BuyAnItem", game.Show());
 		game.Run("click SkinsTab", "wait 1");
-		Assert.DoesNotContain("54Load Speed 1", Show(game));
-		Assert.Equal("equipped", Child<UILabel>(game, "44Normal skin/BuyAnItem/price").text);
+		Assert.DoesNotContain("54Load Speed 1", game.Show());
+		Assert.Equal("equipped", game.Child<UILabel>("44Normal skin/BuyAnItem/price").text);
 
 		game.Run("click 45Monsieur/BuyAnItem", "wait 1");
-		Assert.Contains("button GetCoins\n", Show(game));
+		Assert.Contains("button GetCoins\n", game.Show());
 		game.Run("click HideGetMoreMoney", "wait 1");
 
 		Purchases.AddMoney(5000);
 		game.Run("click 45Monsieur/BuyAnItem", "wait 1");
 		Assert.Equal(0, Purchases.GetMoney());
 		Assert.True(Purchases.GetUpgrade(Purchases.Upgrades.Skin2).purchased);
-		Assert.Equal("equip", Child<UILabel>(game, "45Monsieur/BuyAnItem/price").text);
+		Assert.Equal("equip", game.Child<UILabel>("45Monsieur/BuyAnItem/price").text);
 		game.Run("click 45Monsieur/BuyAnItem", "wait 1");
 		Assert.Equal(Purchases.Upgrades.Skin2, Purchases.selectedSkin);
 		Assert.Equal(1, PlayerPrefs.GetInt("selectedSkin"));
-		Assert.Equal("equipped", Child<UILabel>(game, "45Monsieur/BuyAnItem/price").text);
-		Assert.Equal("equip", Child<UILabel>(game, "44Normal skin/BuyAnItem/price").text);
+		Assert.Equal("equipped", game.Child<UILabel>("45Monsieur/BuyAnItem/price").text);
+		Assert.Equal("equip", game.Child<UILabel>("44Normal skin/BuyAnItem/price").text);
 	}
 
 	[Fact]
 	public void CoinPacksCreditOnlyAPaidAnswer()
 	{
-		GameSession game = Start(false);
+		GameSession game = GameSession.Saved(false);
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1", "click IAPTab", "wait 1", "click 15000 coins/BuyAnIap", "wait 1");
 		Assert.Equal(0, Purchases.GetMoney());
 		Assert.False(PlayerPrefs.HasKey("hide_ads"));
-		Assert.DoesNotContain("button Close\n", Show(game));
+		Assert.DoesNotContain("button Close\n", game.Show());
 
 		try
 		{
@@ -213,7 +184,7 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(5000, Purchases.GetMoney());
 		Assert.Equal("5000", game.Label("moneyLabelGO"));
 		Assert.Equal(1, PlayerPrefs.GetInt("hide_ads"));
-		Assert.Contains("button Close\n", Show(game));
+		Assert.Contains("button Close\n", game.Show());
 		Assert.Equal("5000 coins", game.Label("nameLabel"));
 	}
 
@@ -223,11 +194,11 @@ public class MenuJobTests : IDisposable
 		string yesterday = "s\tlastDate\t" + DateTime.Now.AddDays(-1).ToBinary();
 		foreach (int progress in new[] { 1, 4 })
 		{
-			GameSession game = Start(false, yesterday, "i\tdailyProgress\t" + progress);
+			GameSession game = GameSession.Saved(false, yesterday, "i\tdailyProgress\t" + progress);
 			game.Run("wait 1", "click GiftClick", "wait 1");
 			Assert.Equal(progress + 1, PlayerPrefs.GetInt("dailyProgress"));
-			Assert.True(Child<Transform>(game, "dailyButton1/check").gameObject.activeSelf);
-			Assert.True(Child<Transform>(game, "dailyButton" + (progress + 1) + "/check").gameObject.activeSelf);
+			Assert.True(game.Child<Transform>("dailyButton1/check").gameObject.activeSelf);
+			Assert.True(game.Child<Transform>("dailyButton" + (progress + 1) + "/check").gameObject.activeSelf);
 			game.Run("click Continue", "wait 1");
 			if (progress == 1)
 			{
@@ -247,19 +218,19 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void SettingsToggleSoundShowCreditsAndResetProgress()
 	{
-		GameSession game = Start(false, "i\tmoney\t500");
+		GameSession game = GameSession.Saved(false, "i\tmoney\t500");
 		game.Run("click Settings", "wait 0.5", "click ToggleMusic", "click ToggleSFX", "wait 1");
 		Assert.Equal(0, PlayerPrefs.GetInt("music"));
 		Assert.Equal(0f, BackgroundMusic.backgroundMusicSource.volume);
-		Assert.True(Child<UISprite>(game, "ToggleMusic/Off").enabled);
+		Assert.True(game.Child<UISprite>("ToggleMusic/Off").enabled);
 		Assert.Equal(0, PlayerPrefs.GetInt("sfx"));
 		Assert.Equal(0f, NGUITools.soundVolume);
-		Assert.True(Child<UISprite>(game, "ToggleSFX/Off").enabled);
+		Assert.True(game.Child<UISprite>("ToggleSFX/Off").enabled);
 
 		game.Run("click ShowCredits", "wait 1");
-		Assert.Contains("button DismissCredits\n", Show(game));
+		Assert.Contains("button DismissCredits\n", game.Show());
 		game.Run("click DismissCredits", "wait 1");
-		Assert.DoesNotContain("button DismissCredits\n", Show(game));
+		Assert.DoesNotContain("button DismissCredits\n", game.Show());
 
 		game.Run("click PerfResetConfirm", "wait 1", "click ResetPlayerPrefs", "wait 2");
 		Assert.Equal(0, Purchases.GetMoney());
@@ -271,13 +242,13 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void EscapeGoesBackAScreenAndQuitsFromTheMain()
 	{
-		GameSession game = Start(false);
+		GameSession game = GameSession.Saved(false);
 		Menu menu = game.Active("Menu").GetComponent<Menu>();
 		game.Run("click urban1", "wait 0.5", "key Escape", "wait 0.5");
 		Assert.Equal(Menu.Screens.Main, menu.currentScreen);
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 0.5", "key Escape", "wait 0.5");
 		Assert.Equal(Menu.Screens.City, menu.currentScreen);
-		Assert.Contains("button StartFutileDev\n", Show(game));
+		Assert.Contains("button StartFutileDev\n", game.Show());
 		game.Run("key Escape", "wait 0.5");
 		Assert.Equal(Menu.Screens.Main, menu.currentScreen);
 		Assert.False(Engine.quit);
@@ -288,14 +259,14 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void FacebookPromptsOnFirstRunLogsInAndListsScores()
 	{
-		GameSession game = Start(false);
+		GameSession game = GameSession.Saved(false);
 		game.Run("wait 1");
-		Assert.Contains("button firstLoginGO/CallFBLogin\n", Show(game));
+		Assert.Contains("button firstLoginGO/CallFBLogin\n", game.Show());
 		game.Run("click firstLoginGO/CallFBLogin", "wait 1");
 		Assert.True(FB.IsLoggedIn);
-		Assert.Equal("You have logged in successfully!", Child<UILabel>(game, "popupGO/Label").text);
+		Assert.Equal("You have logged in successfully!", game.Child<UILabel>("popupGO/Label").text);
 		game.Run("click ConfirmPopup", "wait 1");
-		string shown = Show(game);
+		string shown = game.Show();
 		Assert.DoesNotContain("firstLoginGO", shown);
 		Assert.Contains("button CallFBLogout\n", shown);
 
@@ -305,28 +276,28 @@ public class MenuJobTests : IDisposable
 		Assert.Equal("1234", game.Label("scoreL"));
 		game.Run("click HideScores", "click CallFBLogout", "wait 1");
 		Assert.False(FB.IsLoggedIn);
-		Assert.Contains("button CallFBLogin\n", Show(game));
+		Assert.Contains("button CallFBLogin\n", game.Show());
 
-		game = new GameSession(false, mPrefs);
+		game = new GameSession(false, GameSession.savedPrefs);
 		game.Run("wait 1");
-		Assert.DoesNotContain("firstLoginGO", Show(game));
+		Assert.DoesNotContain("firstLoginGO", game.Show());
 	}
 
 	[Fact]
 	public void DebugPanelCheatsAndTheLevelPanel()
 	{
-		GameSession game = Start(true);
+		GameSession game = GameSession.Saved(true);
 		game.Run("click Settings", "wait 0.5", "click DebugMoney", "click DebugAddXP", "click DebugBuyCities", "wait 1");
 		Assert.Equal(9001, Purchases.GetMoney());
 		Assert.Equal(35, CityInfo.xp);
 		Assert.True(CityInfo.GetCity(Environment.Type.Desert, 3).purchased);
 		Assert.Equal(23, Purchases.GetMaxRank(Purchases.Stat.Speed));
-		Assert.Contains("button desert3\n", Show(game));
+		Assert.Contains("button desert3\n", game.Show());
 
 		game.Run("click ShowDailyGiftDebug", "wait 1");
-		Assert.Contains("button GiftClick\n", Show(game));
+		Assert.Contains("button GiftClick\n", game.Show());
 		game.Run("click cancelPopup", "click Settings", "wait 0.5", "click urban1", "wait 0.5", "click StartFutileDev", "wait 1");
-		Assert.Contains("label startGame(Clone)/Label#4: level4", Show(game));
+		Assert.Contains("label startGame(Clone)/Label#4: level4", game.Show());
 		game.Run("click Grid/startGame(Clone)#2", "wait 2");
 		Assert.Equal("level2", World.level);
 		Assert.NotNull(ICDMain.instance);
@@ -335,13 +306,13 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void LogoButtonsBuyUpToACityAndStartTheTutorial()
 	{
-		GameSession game = Start(true);
+		GameSession game = GameSession.Saved(true);
 		game.Run("click LogoClicked", "click BuyMin3", "wait 1");
 		Assert.True(CityInfo.GetCity(Environment.Type.Urban, 3).purchased);
 		Assert.False(CityInfo.GetCity(Environment.Type.Forest, 1).purchased);
 		Assert.Equal(220, CityInfo.xp);
 		Assert.Equal(3, Purchases.GetTruckRank(Purchases.Stat.Speed));
-		Assert.Contains("button urban3\n", Show(game));
+		Assert.Contains("button urban3\n", game.Show());
 
 		game.Run("click LogoClicked", "click StartTutorial", "wait 2");
 		Assert.Contains(">>>Start Tutorial: urban1: level1", game.log.ToString());

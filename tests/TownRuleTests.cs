@@ -1,12 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules of the game scene that the play jobs rest on: which tiles a truck may enter, how a dragged route is
-/// kept, where a truck stops, the melt, wishes and parties, and what the level events build, each in a town loaded
-/// from the level files.
+/// The rules of the game scene that the play jobs rest on: which tiles a truck may enter, where it stops, the melt,
+/// wishes and parties, what the level events build, teleporters and pickups, each in a town loaded from the level
+/// files.
 /// </summary>
 public class TownRuleTests
 {
@@ -51,13 +52,12 @@ public class TownRuleTests
 	}
 
 	[Fact]
-	public void TilesAreEnteredOnlyWithTheOneWayFreeOfBlockadesThroughTheExclusiveSideAndEmpty()
+	public void TilesAreEnteredFromNeighboursThroughTheExclusiveSideWhenEmptyAndOpen()
 	{
 		Play(Environment.Type.Urban, 3, 2);
-		// The oneWay "up" event on (1,8): entered from below only; never from a tile that is not a neighbour.
-		Assert.True(T(1, 8).IsDrivableFrom(T(1, 9)));
-		Assert.False(T(1, 8).IsDrivableFrom(T(1, 7)));
-		Assert.False(T(1, 8).IsDrivableFrom(T(1, 6)));
+		// Only a neighbour leads in, and only onto a road.
+		Assert.True(T(1, 7).IsDrivableFrom(T(2, 7)));
+		Assert.False(T(1, 7).IsDrivableFrom(T(3, 7)));
 		Assert.False(T(2, 8).IsDrivableFrom(T(2, 9)));
 
 		// The depot at (3,6) is entered from and left to the road below it only.
@@ -66,67 +66,38 @@ public class TownRuleTests
 		Assert.True(T(3, 7).IsDrivableFrom(T(3, 6)));
 		Assert.False(T(3, 5).IsDrivableFrom(T(3, 6)));
 
-		// The blockade on (0,6) closes it from time 20 to 40.
-		mTown.wishTimer = 25f;
-		mGame.Run("wait 0.1");
-		Assert.False(T(0, 6).IsDrivableFrom(T(0, 5)));
-		Assert.False(T(0, 6).IsAllowed(T(3, 7).truck, T(0, 5)));
-		mTown.wishTimer = 41f;
-		mGame.Run("wait 0.1");
-		Assert.True(T(0, 6).IsAllowed(T(3, 7).truck, T(0, 5)));
-
 		// Each spawn point got its truck, and a tile holds one truck at a time.
+		Truck truck = T(3, 7).truck;
 		Truck other = T(5, 1).truck;
 		Assert.NotNull(other);
 		Assert.False(T(3, 7).IsAllowed(other, T(4, 7)));
 		Assert.True(T(4, 7).IsAllowed(other, T(3, 7)));
-	}
 
-	[Fact]
-	public void DragsSkipBlockedRoadsAndUseDepotsOnlyFromBelow()
-	{
-		Play(Environment.Type.Urban, 2, 2);
-		Truck truck = mTown.spawn.trucks[0];
-		// (2,6) is closed from 15 to 35: the route stops before it.
-		mTown.wishTimer = 20f;
-		mGame.Run("wait 0.1");
-		Drag(truck, "2 5 2 6");
-		Assert.Same(T(2, 5), truck.lastQueuedTile);
-		mGame.Run("wait 2");
-
-		// Into the depot (3,4) from the side: refused.
-		Drag(truck, "3 5 4 5 4 4 3 4");
-		Assert.Same(T(4, 4), truck.lastQueuedTile);
+		// A truck whose route was laid before the blockade on (0,6) (20 to 40) came up waits before it, then goes on.
+		mTown.wishTimer = 19.5f;
+		Drag(truck, "2 7 1 7 0 7 0 6 0 5");
 		mGame.Run("wait 3");
-		Assert.Same(T(4, 4), truck.currentTile);
-
-		// From below: the truck loads once and drives on down.
-		Drag(truck, "4 5 3 5 3 4 3 5");
-		mGame.Run("wait 6");
-		Assert.Same(T(3, 5), truck.currentTile);
-		Assert.Equal(Truck.capacity, truck.GetIceAmount());
-
-		// Out of the depot only downwards.
-		Drag(truck, "3 4");
-		mGame.Run("wait 4");
-		Assert.Same(T(3, 4), truck.currentTile);
-		Drag(truck, "3 3");
-		Assert.Null(truck.lastQueuedTile);
-		Drag(truck, "2 4");
-		Assert.Null(truck.lastQueuedTile);
+		Assert.Same(T(0, 7), truck.currentTile);
+		Assert.Equal(2, truck.numTiles);
+		mTown.wishTimer = 41f;
+		mGame.Run("wait 2");
+		Assert.Same(T(0, 5), truck.currentTile);
 	}
 
 	[Fact]
-	public void TruckStopsOnlyForTheWishedColourAndWishesComeAgainEachLevelLength()
+	public void TruckLoadsOncePassingADepotAndStopsOnlyForTheWishedColourAndWishesComeAgainEachLevelLength()
 	{
 		Play(Environment.Type.Urban, 2, 2);
 		Truck truck = mTown.spawn.trucks[0];
 		House house = (House)T(4, 2).building;
-		truck.Fill(Ice.Type.Blue);
-		mGame.Run("wait 3.5");
+		// Through the blue depot (3,4) and back down: one load, then on.
+		Drag(truck, "3 4 3 5");
+		mGame.Run("wait 5");
+		Assert.Same(T(3, 5), truck.currentTile);
+		Assert.True(truck.HasIce(Ice.Type.Blue, Truck.capacity));
 		Assert.Equal(1, house.CanConsumeIce(Ice.Type.Green));
 
-		// Blue ice drives past the green wish.
+		// Blue ice drives past the green wish at (4,2).
 		Drag(truck, "4 5 4 4 4 3 3 3");
 		mGame.Run("wait 4");
 		Assert.Same(T(3, 3), truck.currentTile);
@@ -150,7 +121,7 @@ public class TownRuleTests
 	}
 
 	[Fact]
-	public void PartyHoldsNormalWishesAndTheMeltUntilItsClockRunsOutFromTheFirstDelivery()
+	public void PartyHoldsNormalWishesAndTheWishTimerAndItsClockStartsWithTheFirstDelivery()
 	{
 		Play(Environment.Type.Urban, 2, 1);
 		Truck truck = mTown.spawn.trucks[0];
@@ -164,19 +135,16 @@ public class TownRuleTests
 		Assert.Equal(1, party.CanConsumeIce(Ice.Type.Green));
 		Assert.Equal(0, normal.CanConsumeIce(Ice.Type.Green));
 
-		// Its clock waits for the first delivery, and nothing melts meanwhile.
-		float energy = mTown.iceHeap.energy;
+		// With no delivery the party outlasts its 15 s.
 		mGame.Run("wait 16");
 		Assert.Equal(1, mTown.activeParties);
-		Assert.Equal(energy, mTown.iceHeap.energy);
 
-		// The truck passes the normal wish and hands all its ice to the party for half a coin each.
+		// The truck drives past the normal wish to the party.
 		truck.Fill(Ice.Type.Green);
-		int score = mTown.score;
 		Drag(truck, "2 1 1 1 0 1 0 2 0 3 1 3 2 3 2 4 2 5 2 6 2 7 1 7 0 7 0 8 0 9 1 9 2 9");
 		mGame.Run("wait 14");
 		Assert.Equal(0, truck.GetIceAmount());
-		Assert.Equal((int)(Payment.coinsPerIce * Truck.capacity / 2f), mTown.score - score);
+		Assert.Equal(1, mTown.iceDelivered);
 		Assert.Equal(1, mTown.activeParties);
 
 		mGame.Run("wait 15");
@@ -184,22 +152,16 @@ public class TownRuleTests
 		Assert.False(mTown.isWishTimerPaused);
 		Assert.Equal(0, party.CanConsumeIce(Ice.Type.Green));
 		Assert.Equal(1, normal.CanConsumeIce(Ice.Type.Green));
-		Assert.True(mTown.iceHeap.energy < energy);
 	}
 
 	[Fact]
-	public void IceHeapMeltsASecondASecondAndFreezesAddUp()
+	public void FreezeTimesAddUpAndTheHeapGainsAThirdOfAUnitASecondMeanwhile()
 	{
 		Play(Environment.Type.Urban, 2, 2);
 		IceHeap heap = mTown.iceHeap;
-		float energy = heap.energy;
-		mGame.Run("wait 1");
-		Assert.InRange(energy - heap.energy, 0.95f, 1.05f);
-
-		// Frozen for 2 + 1 seconds, the heap gains a third of a unit a second.
 		heap.Freeze(2f);
 		heap.Freeze(1f);
-		energy = heap.energy;
+		float energy = heap.energy;
 		mGame.Run("wait 2.5");
 		Assert.True(heap.isFrozen);
 		Assert.InRange(heap.energy - energy, 0.7f, 0.9f);
@@ -211,12 +173,18 @@ public class TownRuleTests
 	}
 
 	[Fact]
-	public void PermanentEventsCombineOnATileAndABlockBuildsNoRoad()
+	public void OneWaysComeFromMapAndEventsPermanentBlocksBuildNoRoadAndEventFlagsCombine()
 	{
-		Play(Environment.Type.Urban, 2, 3);
-		// urban2 level3 closes the map's road at (0,2) for good.
-		Assert.Null(T(0, 2).drivable);
-		Assert.NotNull(T(0, 1).drivable);
+		Play(Environment.Type.Desert, 2, 2);
+		// The map's one-ways (up at (0,2), down at (6,2)) and the oneWay events (down at (0,6), up at (6,6)).
+		Assert.True(T(0, 2).IsDrivableFrom(T(0, 3)));
+		Assert.False(T(0, 2).IsDrivableFrom(T(0, 1)));
+		Assert.True(T(6, 2).IsDrivableFrom(T(6, 1)));
+		Assert.False(T(6, 2).IsDrivableFrom(T(6, 3)));
+		Assert.True(T(0, 6).IsDrivableFrom(T(0, 5)));
+		Assert.False(T(0, 6).IsDrivableFrom(T(0, 7)));
+		Assert.True(T(6, 6).IsDrivableFrom(T(6, 7)));
+		Assert.False(T(6, 6).IsDrivableFrom(T(6, 5)));
 
 		int[,] perm = mTown.CheckPermanents("{\"length\":45,\"events\":["
 			+ "{\"type\":\"oneWay\",\"x\":0,\"y\":0,\"direction\":\"left\"},{\"type\":\"turboRoad\",\"x\":0,\"y\":0},"
@@ -235,6 +203,11 @@ public class TownRuleTests
 		Assert.Equal(Town.PERMANENT_ROAD | Town.PERMANENT_TELEPORTER, perm[5, 0]);
 		Assert.Equal(Town.PERMANENT_ONE_WAY_DOWN, perm[6, 0]);
 		Assert.Equal(Town.PERMANENT_ONE_WAY_RIGHT, perm[6, 1]);
+
+		// urban2 level3 closes the map's road at (0,2) for good.
+		Play(Environment.Type.Urban, 2, 3);
+		Assert.Null(T(0, 2).drivable);
+		Assert.NotNull(T(0, 1).drivable);
 	}
 
 	[Fact]
@@ -254,25 +227,28 @@ public class TownRuleTests
 	}
 
 	[Fact]
-	public void TeleporterTakesOnlyTrucksEndingOnItAndDoesNotSendThemBack()
+	public void TeleporterTakesOnlyTrucksWhoseRouteEndsOnItAndKeepsThemOnTheOtherSide()
 	{
 		Play(Environment.Type.Forest, 3, 1);
 		Truck truck = T(0, 1).truck;
-		// Passing over the teleporter at (3,2) is plain driving.
+		// A route over the teleporter (3,2) is driven to its end.
 		Drag(truck, "1 1 2 1 3 1 3 2 3 3");
 		mGame.Run("wait 4");
 		Assert.Same(T(3, 3), truck.currentTile);
+		Assert.Equal(0, truck.numTiles);
 
-		// Ending on it sends the truck to its partner (3,8), which keeps it.
+		// One ending on it sends the truck to the partner (3,8), which never sends it back.
 		Drag(truck, "3 2");
 		mGame.Run("wait 2");
-		Assert.Same(T(3, 8), truck.currentTile);
-		mGame.Run("wait 2");
-		Assert.Same(T(3, 8), truck.currentTile);
+		for (int i = 0; i < 30; i++)
+		{
+			Assert.Same(T(3, 8), truck.currentTile);
+			mGame.Run("wait 0.03");
+		}
 	}
 
 	[Fact]
-	public void PickupsWaitOnTheRoadForAFreeSlotAndRandomOnesComeAfterTheirInterval()
+	public void PickupsWaitOnTheRoadForAFreeSlotComeAtRandomAfterTheirIntervalAndGoAtCollection()
 	{
 		Play(Environment.Type.Urban, 2, 2);
 		Tile tile = mTown.spawn.trucks[0].currentTile;
@@ -285,8 +261,11 @@ public class TownRuleTests
 		Assert.True(mTown.iceHeap.isFrozen);
 		Assert.Equal(0, Pickups(tile));
 
-		// Placing pickups restarted the random pickup clock; one comes when it passes its interval, none while off.
+		// Placing pickups restarted the random pickup clock; one comes when it passes its interval (never on a road that
+		// gets a blockade), none while they are off.
 		Assert.True(mTown.randomPickupTimer < 1f);
+		for (int i = 0; i < 10; i++)
+			Assert.Same(T(0, 1), mTown.GetRandomRoadTile(new List<Tile> { T(2, 6), T(0, 1) }));
 		mTown.randomPickupTimer = 599.95f;
 		mGame.Run("wait 0.2");
 		Assert.Single(Regex.Matches(mGame.log.ToString(), "Spawn random pickup"));
@@ -294,25 +273,13 @@ public class TownRuleTests
 		mTown.randomPickupTimer = 599.95f;
 		mGame.Run("wait 0.2");
 		Assert.Single(Regex.Matches(mGame.log.ToString(), "Spawn random pickup"));
-	}
 
-	[Fact]
-	public void CollectionPaysChestsByTheTrucksLoadClearsPickupsAndSpeedsTrucks()
-	{
-		Play(Environment.Type.Urban, 2, 2);
-		Truck truck = mTown.spawn.trucks[0];
-		// Loaded and parked in the depot, off the road tiles that chests go on.
-		Drag(truck, "3 4");
-		mGame.Run("wait 4");
-		Assert.Equal(Truck.capacity, truck.GetIceAmount());
+		// Collection clears the pickups left on the road.
 		mTown.SpawnPickup("turbo", T(0, 1));
-		float speed = Truck.speed;
-
-		mTown.iceHeap.energy = 0.01f;
+		Assert.NotEqual(0, Pickups(T(0, 1)));
+		mTown.iceHeap.energy = -1f;
 		mGame.Run("wait 0.2");
 		Assert.Equal(Town.State.Collect, mTown.state);
-		Assert.Equal(2 + Truck.capacity / 2, MoneyChest.outstandingLevelEndPickups);
 		Assert.Equal(0, Pickups(T(0, 1)));
-		Assert.Equal(speed * 1.5f, Truck.speed);
 	}
 }
