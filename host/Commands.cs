@@ -102,8 +102,6 @@ public class Commands
 	/// </summary>
 	void Drag(string[] words)
 	{
-		if (words.Length < 3 || words.Length % 2 == 0 || (words[0] == "tap" && words.Length != 3))
-			throw new ArgumentException();
 		List<Vector3> points = new List<Vector3>();
 		for (int i = 1; i < words.Length; i += 2)
 			points.Add(ToScreen(Number(words[i]), Number(words[i + 1])));
@@ -153,8 +151,7 @@ public class Commands
 		{
 			if (!Deliverable(go))
 				continue;
-			if (go.GetComponent<Collider>() != null || go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UIButtonMessageArg>() != null
-				|| go.GetComponent<SignalButton>() != null || go.GetComponent<Button>() != null)
+			if (go.GetComponent<Collider>() != null)
 				buttons.Add(go);
 			UILabel label = go.GetComponent<UILabel>();
 			UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
@@ -179,7 +176,7 @@ public class Commands
 			{
 				Tile tile = town.GetTile(x, y);
 				House house = tile.building as House;
-				foreach (Ice.Type type in new HashSet<Ice.Type>((Ice.Type[])Enum.GetValues(typeof(Ice.Type))))
+				foreach (Ice.Type type in new Ice.Type[] { Ice.Type.Green, Ice.Type.Blue })
 				{
 					if (house != null && house.parentTile == tile && house.CanConsumeIce(type) > 0)
 						mOut.WriteLine("wish " + At(tile) + " " + type);

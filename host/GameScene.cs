@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using static Scenes;
 
@@ -50,7 +49,6 @@ public static class GameScene
 		}
 
 		gic.partyScreenEffect = Obj("partyScreenEffect", hud, typeof(UIPanel)).AddComponent<NGUIScreenEffect>();
-		Sprite("Effect", gic.partyScreenEffect.gameObject);
 		gic.scorePopups = Add<ScorePopups>("scorePopups", hud);
 		gic.scorePopups.gameIC = gic;
 		GameObject popup = Obj("scorePopupPF", root);
@@ -119,7 +117,6 @@ public static class GameScene
 		for (int i = 0; i < melt.freezeGraphics.Length; i++)
 			melt.freezeGraphics[i] = Sprite("freezeGraphic" + (i + 1), melt.freezeGraphicParent, 60f, 60f).gameObject;
 		melt.screenFreezeGraphic = Off(Obj("screenFreezeGraphic", hud, typeof(UIPanel)));
-		Sprite("Frost", melt.screenFreezeGraphic);
 	}
 
 	/// <summary>

@@ -39,8 +39,7 @@ public class ExtendableSpringPanel : MonoBehaviour
 		if (done)
 		{
 			enabled = false;
-			if (onFinished != null)
-				onFinished();
+			onFinished();
 		}
 	}
 }

@@ -3,7 +3,4 @@
 /// </summary>
 public class FocusStealer : FNode
 {
-	public FocusStealer()
-	{
-	}
 }

@@ -3,36 +3,30 @@ using UnityEngine;
 
 /// <summary>
 /// The coin offers on the finish screen: free money, a video, a Facebook share and a Facebook invite. Each offer's
-/// button calls a GameInterfaceController Finished_* handler through its UIButtonMessage, and the coins it pays
-/// follow the score-based number given to SetSlots.
+/// button calls a GameInterfaceController Finished_* handler through its UIButtonMessage, and pays the coins given
+/// to SetSlots.
 /// </summary>
 public class GameEndSlotsController : MonoBehaviour
 {
 	/// <summary>
-	/// One coin offer: its button, the label that shows its coins, and the coins it pays per slot.
+	/// One coin offer: its button and the label that shows its coins.
 	/// </summary>
 	[Serializable]
 	public class SlotDefinition
 	{
 		public GameObject button;
 		public UILabel amountLabel;
-		public int coinsPerSlot;
 
-		private int mSlots;
-
-		public SlotDefinition(int coinsPerSlot)
-		{
-			this.coinsPerSlot = coinsPerSlot;
-		}
+		private int mAmount;
 
 		/// <summary>
 		/// An offer worth nothing stays hidden.
 		/// </summary>
-		public void Show(int slots)
+		public void Show(int amount)
 		{
-			mSlots = slots;
-			amountLabel.text = "+" + (slots * coinsPerSlot);
-			button.SetActive(slots > 0);
+			mAmount = amount;
+			amountLabel.text = "+" + amount;
+			button.SetActive(amount > 0);
 		}
 
 		/// <summary>
@@ -42,14 +36,14 @@ public class GameEndSlotsController : MonoBehaviour
 		public int GetAmount()
 		{
 			button.SetActive(false);
-			return mSlots * coinsPerSlot;
+			return mAmount;
 		}
 	}
 
-	public SlotDefinition freeMoneyDefinition = new SlotDefinition(1);
-	public SlotDefinition videoDefinition = new SlotDefinition(2);
-	public SlotDefinition facebookShareDefinition = new SlotDefinition(3);
-	public SlotDefinition facebookInviteDefinition = new SlotDefinition(5);
+	public SlotDefinition freeMoneyDefinition = new SlotDefinition();
+	public SlotDefinition videoDefinition = new SlotDefinition();
+	public SlotDefinition facebookShareDefinition = new SlotDefinition();
+	public SlotDefinition facebookInviteDefinition = new SlotDefinition();
 
 	private SlotDefinition[] mDefinitions;
 
@@ -66,8 +60,7 @@ public class GameEndSlotsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Slots come from the level's score (a tenth of it, rounded up to tens), so 30 slots make the free money 30
-	/// coins and a Facebook invite 150.
+	/// Slots come from the level's score (a tenth of it, rounded up to tens); each offer pays that many coins.
 	/// </summary>
 	public void SetSlots(int slots)
 	{

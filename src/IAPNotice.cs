@@ -19,7 +19,6 @@ public class IAPNotice : MonoBehaviour {
 		descriptionLabel.text = givenIap.description;
 		sprite.spriteName = givenIap.texture;
 		sprite.MakePixelPerfect();
-		gameObject.SetActive(true);
 	}
 
 	/// <summary>

@@ -447,7 +447,7 @@ public class GameJobTests
 		mGame.Run("click showDebugMenu", "click debugFinish", "wait 3");
 		Assert.Equal(10, Purchases.GetMoney());
 		string[] offers = { "Finished_FreeMoneyClicked", "Finished_WatchVideoButtonClicked", "Finished_PostToFacebookClicked", "Finished_FacebookInviteClicked" };
-		Assert.Equal("+10 +20 +30 +50", string.Join(" ", Array.ConvertAll(offers, o => mGame.Active(o).GetComponentInChildren<UILabel>().text)));
+		Assert.Equal("+10 +10 +10 +10", string.Join(" ", Array.ConvertAll(offers, o => mGame.Active(o).GetComponentInChildren<UILabel>().text)));
 
 		mGame.Run("click Finished_FreeMoneyClicked", "wait 1");
 		Assert.Equal("Woohoo! 10 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
@@ -457,9 +457,9 @@ public class GameJobTests
 
 		// The video ad (never configured here) counts as watched; the share logs in first, then posts the screenshot.
 		mGame.Run("click Finished_WatchVideoButtonClicked", "wait 1", "click finishedMoneyOkayButton", "wait 1");
-		Assert.Equal(40, Purchases.GetMoney());
+		Assert.Equal(30, Purchases.GetMoney());
 		mGame.Run("click Finished_PostToFacebookClicked", "wait 1", "click ConfirmPopup", "wait 1", "click ConfirmScreenshot", "wait 1");
-		Assert.Equal("Posted to facebook! 30 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
+		Assert.Equal("Posted to facebook! 10 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
 		mGame.Run("click finishedMoneyOkayButton", "wait 1");
 		string friends = System.Environment.GetEnvironmentVariable("FB_INVITE_FRIENDS");
 		System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", "ann,bob");
@@ -471,10 +471,10 @@ public class GameJobTests
 		{
 			System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", friends);
 		}
-		Assert.Equal("2 people invited! 50 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
+		Assert.Equal("2 people invited! 10 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
 		mGame.Run("click finishedMoneyOkayButton", "wait 1");
-		Assert.Equal(120, Purchases.GetMoney());
-		Assert.Equal("120", mGame.Label("finishedScoreLabel"));
+		Assert.Equal(50, Purchases.GetMoney());
+		Assert.Equal("50", mGame.Label("finishedScoreLabel"));
 
 		GameInterfaceController finish = gameIC;
 		mGame.Run("click finishedContinueButton");

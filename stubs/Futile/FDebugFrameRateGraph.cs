@@ -2,7 +2,4 @@
 // and sound are not rebuilt.
 public class FDebugFrameRateGraph : FNode
 {
-	public FDebugFrameRateGraph()
-	{
-	}
 }

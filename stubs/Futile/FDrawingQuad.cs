@@ -4,14 +4,8 @@ using UnityEngine;
 
 public class FDrawingQuad
 {
-	private Color mColor;
-
-	public FDrawingQuad()
-	{
-	}
-
+	/// <summary>Nothing is drawn, so the colour is not kept.</summary>
 	public void SetColor(Color color)
 	{
-		mColor = color;
 	}
 }

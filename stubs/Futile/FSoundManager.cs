@@ -1,29 +1,24 @@
 // Stand-in for the Futile 2D scene graph: the sound manager. Nothing is heard: playing a sound logs it. Rendering and
 // sound are not rebuilt.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class FSoundManager
 {
 	public static bool isMuted;
 
-	private static HashSet<string> sPreloaded = new HashSet<string>();
-
-	/// <summary>Only the name is kept.</summary>
+	/// <summary>Nothing is heard, so nothing is loaded.</summary>
 	public static void PreloadSound(string resourceName)
 	{
-		sPreloaded.Add(resourceName);
 	}
 
-	/// <summary>Logs "Sound: name" unless muted or at volume 0.</summary>
+	/// <summary>Logs "Sound: name" unless muted.</summary>
 	public static void PlaySound(string resourceName, float volume)
 	{
-		if (!isMuted && volume > 0f)
+		if (!isMuted)
 			Debug.Log("Sound: " + resourceName);
 	}
 
 	public static void UnloadAllSoundsAndMusic()
 	{
-		sPreloaded.Clear();
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class FSprite : FNode
 {
 	public FAtlasElement element { get; set; }
-	public virtual Color color { get; set; } = Futile.white;
+	public Color color { get; set; } = Futile.white;
 	/// <summary>The point of the element at the sprite's position, as fractions of its size.</summary>
 	public float anchorX { get; set; } = 0.5f;
 	public float anchorY { get; set; } = 0.5f;
@@ -29,11 +29,5 @@ public class FSprite : FNode
 	public Rect localRect
 	{
 		get { return new Rect(-anchorX * FAtlasElement.SIZE, -anchorY * FAtlasElement.SIZE, FAtlasElement.SIZE, FAtlasElement.SIZE); }
-	}
-
-	/// <summary>The drawn area in the sprite's own space; blank elements are untrimmed, so it is localRect.</summary>
-	public Rect textureRect
-	{
-		get { return localRect; }
 	}
 }

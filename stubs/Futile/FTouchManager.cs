@@ -53,7 +53,7 @@ public class FTouchManager
 		List<FNode> nodes = Futile.instance.Nodes(true);
 		for (int i = 0; i < nodes.Count; i++)
 			depth[nodes[i]] = i;
-		List<FSingleTouchableInterface> targets = mTargets.FindAll(t => t is FNode && depth.ContainsKey((FNode)t));
+		List<FSingleTouchableInterface> targets = mTargets.FindAll(t => depth.ContainsKey((FNode)t));
 		targets.Sort((a, b) => depth[(FNode)b].CompareTo(depth[(FNode)a]));
 		return targets;
 	}

@@ -26,24 +26,12 @@ public class Futile : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the resolution level that fits the screen's long side (the smallest maxLength not below it, else the
-	/// largest) and stretches it over that side, so the level's length is the long side in points.
+	/// Stretches the resolution level over the screen's long side, so the level's length is the long side in points.
 	/// </summary>
 	public void Init(FutileParams futileParams)
 	{
 		float longSide = Mathf.Max(Screen.width, Screen.height);
-		FutileParams.ResolutionLevel level = null;
-		foreach (FutileParams.ResolutionLevel l in futileParams.mLevels)
-		{
-			if (l.maxLength >= longSide && (level == null || l.maxLength < level.maxLength))
-				level = l;
-		}
-		foreach (FutileParams.ResolutionLevel l in futileParams.mLevels)
-		{
-			if (level == null || (level.maxLength < longSide && l.maxLength > level.maxLength))
-				level = l;
-		}
-		screen = new FScreen(level.displayScale * longSide / level.maxLength, futileParams.origin);
+		screen = new FScreen(futileParams.mDisplayScale * longSide / futileParams.mMaxLength, futileParams.origin);
 		atlasManager = new FAtlasManager();
 		touchManager = new FTouchManager();
 		whiteElement = atlasManager.GetElementWithName("Futile_White");

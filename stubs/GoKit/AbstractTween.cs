@@ -38,11 +38,10 @@ public abstract class AbstractTween
 	/// <summary>Back to the start; the next step reads the start values again.</summary>
 	public abstract void rewind();
 
-	/// <summary>Jumps to the end and completes; an endless tween is left running.</summary>
+	/// <summary>Jumps to the end and completes.</summary>
 	public void complete()
 	{
-		if (!float.IsInfinity(totalDuration))
-			Advance(float.MaxValue);
+		Advance(float.MaxValue);
 	}
 
 	/// <summary>Stops for good, without completing.</summary>

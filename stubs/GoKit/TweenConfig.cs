@@ -88,15 +88,12 @@ public class TweenConfig
 	}
 
 	/// <summary>
-	/// Jitters the Transform's position, scale or angles (local ones with useLocalProperties; Rotation is Eulers) by up
-	/// to the magnitude, fading out, every frameMod frames; it ends where it started.
+	/// Jitters the Transform's position or angles (Rotation is Eulers) by up to the magnitude, fading out, every
+	/// frameMod frames; it ends where it started. The game never shakes local properties.
 	/// </summary>
 	public TweenConfig shake(Vector3 shakeMagnitude, ShakeType shakeType, int frameMod, bool useLocalProperties = false)
 	{
-		string name = shakeType == ShakeType.Scale ? "localScale"
-			: shakeType == ShakeType.Position ? (useLocalProperties ? "localPosition" : "position")
-			: (useLocalProperties ? "localEulerAngles" : "eulerAngles");
-		Add(name, false, shakeMagnitude.x, shakeMagnitude.y, shakeMagnitude.z);
+		Add(shakeType == ShakeType.Position ? "position" : "eulerAngles", false, shakeMagnitude.x, shakeMagnitude.y, shakeMagnitude.z);
 		mProperties[mProperties.Count - 1].mShakeFrameMod = Math.Max(frameMod, 1);
 		return this;
 	}

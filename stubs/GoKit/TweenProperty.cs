@@ -1,4 +1,4 @@
-// Stand-in for the GoKit tween library: one tweened property or field of a target, found by name on its runtime type.
+// Stand-in for the GoKit tween library: one tweened property of a target, found by name on its runtime type.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -6,7 +6,6 @@ using UnityEngine;
 public enum ShakeType
 {
 	Position,
-	Scale,
 	Eulers,
 	/// <summary>The same as Eulers.</summary>
 	Rotation
@@ -27,7 +26,6 @@ public class TweenProperty
 	private float[] mEnd;
 	private int mFrames;
 	private PropertyInfo mProperty;
-	private FieldInfo mField;
 	private Type mType;
 
 	internal TweenProperty(string name, float[] value, bool isRelative)
@@ -48,7 +46,7 @@ public class TweenProperty
 	/// <summary>Reads the start; relative values count from it.</summary>
 	internal void Begin(object target)
 	{
-		object start = mProperty != null ? mProperty.GetValue(target) : mField.GetValue(target);
+		object start = mProperty.GetValue(target);
 		mType = start.GetType();
 		float[] current = ToFloats(start);
 		float[] value = (float[])mValue.Clone();
@@ -90,21 +88,16 @@ public class TweenProperty
 			next = new Vector3(value[0], value[1], value[2]);
 		else
 			next = new Vector4(value[0], value[1], value[2], value[3]);
-		if (mProperty != null)
-			mProperty.SetValue(target, next);
-		else
-			mField.SetValue(target, next);
+		mProperty.SetValue(target, next);
 	}
 
-	/// <summary>The public property or field of that name, from the runtime type up.</summary>
+	/// <summary>The public property of that name, from the runtime type up.</summary>
 	private void Find(object target)
 	{
 		for (Type type = target.GetType(); type != null; type = type.BaseType)
 		{
-			const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-			mProperty = type.GetProperty(mName, flags);
-			mField = type.GetField(mName, flags);
-			if (mProperty != null || mField != null)
+			mProperty = type.GetProperty(mName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+			if (mProperty != null)
 				return;
 		}
 		throw new MissingMemberException(target.GetType().Name, mName);

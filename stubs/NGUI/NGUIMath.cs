@@ -20,8 +20,8 @@ public static class NGUIMath
 		Bounds b = new Bounds();
 		foreach (UIWidget w in widgets)
 		{
-			Vector2 min = w.pivotCorner;
-			Vector2 max = min + w.relativeSize;
+			Vector2 max = w.relativeSize * 0.5f;
+			Vector2 min = -max;
 			Transform t = w.cachedTransform;
 			foreach (Vector3 corner in new Vector3[] { new Vector3(min.x, min.y, 0f), new Vector3(max.x, max.y, 0f) })
 			{

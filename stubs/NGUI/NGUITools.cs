@@ -15,8 +15,6 @@ public static class NGUITools
 	/// <summary>The first T on go or one of its parents, or null.</summary>
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
-		if (go == null)
-			return null;
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
 			T comp = t.GetComponent<T>();

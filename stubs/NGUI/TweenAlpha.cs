@@ -2,8 +2,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades the alpha of the widget on its object (else its panel) from "from" to "to" over duration seconds, linearly,
-/// then disables itself.
+/// Fades the alpha of the widget on its object from "from" to "to" over duration seconds, linearly, then disables
+/// itself.
 /// </summary>
 public class TweenAlpha : MonoBehaviour
 {
@@ -13,55 +13,25 @@ public class TweenAlpha : MonoBehaviour
 
 	float mFactor;
 
-	/// <summary>The faded alpha.</summary>
-	public float alpha
-	{
-		get
-		{
-			UIWidget w = GetComponent<UIWidget>();
-			if (w != null)
-				return w.alpha;
-			UIPanel p = GetComponent<UIPanel>();
-			return p != null ? p.alpha : 1f;
-		}
-		set
-		{
-			UIWidget w = GetComponent<UIWidget>();
-			if (w != null)
-				w.alpha = value;
-			else
-			{
-				UIPanel p = GetComponent<UIPanel>();
-				if (p != null)
-					p.alpha = value;
-			}
-		}
-	}
-
 	void Update()
 	{
-		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + Time.deltaTime / duration) : 1f;
-		alpha = Mathf.Lerp(from, to, mFactor);
+		mFactor = Mathf.Clamp01(mFactor + Time.deltaTime / duration);
+		GetComponent<UIWidget>().alpha = Mathf.Lerp(from, to, mFactor);
 		if (mFactor >= 1f)
 			enabled = false;
 	}
 
-	/// <summary>Starts fading go from its present alpha to alpha over duration seconds.</summary>
+	/// <summary>Starts fading go's widget from its present alpha to alpha over duration seconds.</summary>
 	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
 	{
 		TweenAlpha comp = go.GetComponent<TweenAlpha>();
 		if (comp == null)
 			comp = go.AddComponent<TweenAlpha>();
-		comp.from = comp.alpha;
+		comp.from = go.GetComponent<UIWidget>().alpha;
 		comp.to = alpha;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.enabled = true;
-		if (duration <= 0f)
-		{
-			comp.alpha = alpha;
-			comp.enabled = false;
-		}
 		return comp;
 	}
 }

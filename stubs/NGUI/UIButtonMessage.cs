@@ -2,8 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// On its trigger, sends functionName to target (its own object when none), with this object as the argument and no
-/// receiver required.
+/// On its trigger, sends functionName to target, with this object as the argument and no receiver required.
 /// </summary>
 public class UIButtonMessage : MonoBehaviour
 {
@@ -20,22 +19,18 @@ public class UIButtonMessage : MonoBehaviour
 
 	void OnPress(bool isPressed)
 	{
-		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
+		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))
 			Send();
 	}
 
 	void OnClick()
 	{
-		if (enabled && trigger == Trigger.OnClick)
+		if (trigger == Trigger.OnClick)
 			Send();
 	}
 
 	void Send()
 	{
-		if (string.IsNullOrEmpty(functionName))
-			return;
-		if (target == null)
-			target = gameObject;
 		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

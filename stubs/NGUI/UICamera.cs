@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI toolkit (2.x): the UI camera's event dispatcher. The host delivers the clicks (OnPress,
-// OnClick by SendMessage); this keeps the hover state and the enabled switch.
+// OnClick by SendMessage); this keeps the enabled switch.
 using UnityEngine;
 
 /// <summary>
@@ -7,12 +7,9 @@ using UnityEngine;
 /// </summary>
 public class UICamera : MonoBehaviour
 {
-	/// <summary>The object under the pointer, or null (the host delivers no hover, so it stays null unless set).</summary>
-	public static GameObject hoveredObject;
-
-	/// <summary>True while the pointer hovers go.</summary>
+	/// <summary>True while the pointer hovers go: never, as the host delivers no hover.</summary>
 	public static bool IsHighlighted(GameObject go)
 	{
-		return hoveredObject != null && hoveredObject == go;
+		return false;
 	}
 }

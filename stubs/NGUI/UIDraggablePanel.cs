@@ -29,13 +29,13 @@ public class UIDraggablePanel : MonoBehaviour
 	public virtual Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
 	/// <summary>The contents were pressed (true) or released (false).</summary>
-	public virtual void Press(bool isPressed)
+	public void Press(bool isPressed)
 	{
 		mPressed = isPressed;
 	}
 
 	/// <summary>Moves the contents by relative, keeping the visible area where it is.</summary>
-	public virtual void MoveRelative(Vector3 relative)
+	public void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
 		Vector4 cr = panel.clipRange;
@@ -48,7 +48,7 @@ public class UIDraggablePanel : MonoBehaviour
 	/// Scrolls back to the start: on each axis where the contents overflow the clip area, their left or top edge
 	/// goes to the area's left or top edge.
 	/// </summary>
-	public virtual void ResetPosition()
+	public void ResetPosition()
 	{
 		Bounds b = bounds;
 		Vector4 cr = panel.clipRange;

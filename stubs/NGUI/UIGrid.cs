@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays the active children out in cells of cellWidth x cellHeight, rightwards (Horizontal) or downwards (Vertical)
-/// from its origin, starting a new line after maxPerLine (0: one line); sorted by name when sorted is set.
+/// Lays the active children out in one line of cells of cellWidth x cellHeight, rightwards (Horizontal) or downwards
+/// (Vertical) from its origin; sorted by name when sorted is set.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
@@ -15,7 +15,6 @@ public class UIGrid : MonoBehaviour
 	}
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool sorted = false;
@@ -42,18 +41,14 @@ public class UIGrid : MonoBehaviour
 		if (sorted)
 			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
-		int x = 0, y = 0;
+		int i = 0;
 		foreach (Transform t in list)
 		{
 			float z = t.localPosition.z;
 			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+				? new Vector3(cellWidth * i, 0f, z)
+				: new Vector3(0f, -cellHeight * i, z);
+			++i;
 		}
 	}
 }

@@ -1,10 +1,9 @@
-// Stand-in for the NGUI UI toolkit (2.x): a button that switches its sprite with its state (normal, hover, pressed,
+// Stand-in for the NGUI UI toolkit (2.x): a button that switches its sprite with its state (normal, pressed,
 // disabled). Nothing is drawn; the sprite names are kept.
 using UnityEngine;
 
 /// <summary>
-/// Switches the target sprite (by default the first UISprite in its children) on hover and press. The button is
-/// enabled while its collider is.
+/// Switches the target sprite on press. The button is enabled while its collider is. The host delivers no hover.
 /// </summary>
 public class UIImageButton : MonoBehaviour
 {
@@ -14,29 +13,17 @@ public class UIImageButton : MonoBehaviour
 	public string pressedSprite;
 	public string disabledSprite;
 
-	/// <summary>A collider present and enabled. Setting it changes the collider, and redraws, only on a real
-	/// change.</summary>
+	/// <summary>The collider enabled. Setting it changes the collider, and redraws, only on a real change.</summary>
 	public bool isEnabled
 	{
-		get
-		{
-			Collider col = collider;
-			return col != null && col.enabled;
-		}
+		get { return collider.enabled; }
 		set
 		{
-			Collider col = collider;
-			if (col == null || col.enabled == value)
+			if (collider.enabled == value)
 				return;
-			col.enabled = value;
+			collider.enabled = value;
 			UpdateImage();
 		}
-	}
-
-	void Awake()
-	{
-		if (target == null)
-			target = GetComponentInChildren<UISprite>();
 	}
 
 	void OnEnable()
@@ -48,28 +35,14 @@ public class UIImageButton : MonoBehaviour
 	{
 		if (target == null)
 			return;
-		if (isEnabled)
-			target.spriteName = UICamera.IsHighlighted(gameObject) ? hoverSprite : normalSprite;
-		else
-			target.spriteName = disabledSprite;
+		target.spriteName = isEnabled ? normalSprite : disabledSprite;
 		target.MakePixelPerfect();
-	}
-
-	void OnHover(bool isOver)
-	{
-		if (isEnabled && target != null)
-		{
-			target.spriteName = isOver ? hoverSprite : normalSprite;
-			target.MakePixelPerfect();
-		}
 	}
 
 	void OnPress(bool pressed)
 	{
 		if (pressed)
 		{
-			if (target == null)
-				return;
 			target.spriteName = pressedSprite;
 			target.MakePixelPerfect();
 		}

@@ -12,7 +12,7 @@ public class UIPanel : MonoBehaviour
 	Vector4 mClipRange;
 
 	/// <summary>Fades every widget of the panel (GoKit tweens it by name).</summary>
-	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+	public float alpha { get { return mAlpha; } set { mAlpha = value; } }
 
 	/// <summary>(centre x, centre y, width, height) in the panel's space (GoKit tweens it by name).</summary>
 	public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }

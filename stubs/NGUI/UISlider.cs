@@ -2,19 +2,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A 0..1 value shown by scaling the foreground along the direction, from its full size (its scale when first set,
-/// unless fullSize is given).
+/// A 0..1 value shown by scaling the foreground horizontally, from its full size (its scale when first set, unless
+/// fullSize is given).
 /// </summary>
 public class UISlider : MonoBehaviour
 {
-	public enum Direction
-	{
-		Horizontal,
-		Vertical,
-	}
-
 	public Transform foreground;
-	public Direction direction = Direction.Horizontal;
 	public Vector2 fullSize = Vector2.zero;
 
 	float mValue = 1f;
@@ -26,15 +19,10 @@ public class UISlider : MonoBehaviour
 		set
 		{
 			mValue = Mathf.Clamp01(value);
-			if (foreground == null)
-				return;
 			Vector3 s = foreground.localScale;
 			if (fullSize == Vector2.zero)
 				fullSize = s;
-			if (direction == Direction.Horizontal)
-				s.x = fullSize.x * mValue;
-			else
-				s.y = fullSize.y * mValue;
+			s.x = fullSize.x * mValue;
 			foreground.localScale = s;
 		}
 	}

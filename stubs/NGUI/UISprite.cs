@@ -12,7 +12,6 @@ public class UISprite : UIWidget
 		Simple,
 		Sliced,
 		Tiled,
-		Filled,
 	}
 
 	/// <summary>The pixel size of every blank sprite.</summary>
@@ -24,12 +23,11 @@ public class UISprite : UIWidget
 
 	public virtual Type type { get { return Type.Simple; } }
 
-	/// <summary>A simple or filled sprite takes the sprite's pixel size; sliced and tiled sprites are stretched by
-	/// their scale, which they keep.</summary>
+	/// <summary>A simple sprite takes the sprite's pixel size; sliced and tiled sprites are stretched by their scale,
+	/// which they keep.</summary>
 	public override void MakePixelPerfect()
 	{
-		Type t = type;
-		if (t == Type.Sliced || t == Type.Tiled)
+		if (type != Type.Simple)
 			return;
 		cachedTransform.localScale = new Vector3(BlankSize, BlankSize, 1f);
 	}

@@ -3,26 +3,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The base of every widget. Its rectangle is relativeSize times the transform's localScale, placed around the
-/// transform's origin by the pivot.
+/// The base of every widget. Its rectangle is relativeSize times the transform's localScale, centred on the
+/// transform's origin.
 /// </summary>
 public abstract class UIWidget : MonoBehaviour
 {
-	public enum Pivot
-	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
-		Center,
-		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
-	}
-
-	public Pivot pivot = Pivot.Center;
-
 	Color mColor = Color.white;
 	int mDepth;
 
@@ -38,18 +23,6 @@ public abstract class UIWidget : MonoBehaviour
 
 	/// <summary>The widget's size in units of its localScale.</summary>
 	public virtual Vector2 relativeSize { get { return Vector2.one; } }
-
-	/// <summary>The lower-left corner of the widget's rectangle in its own space (size relativeSize).</summary>
-	internal Vector2 pivotCorner
-	{
-		get
-		{
-			int p = (int)pivot;
-			Vector2 size = relativeSize;
-			// Columns run left to right, rows top to bottom.
-			return new Vector2(-(p % 3) * 0.5f * size.x, ((p / 3) * 0.5f - 1f) * size.y);
-		}
-	}
 
 	/// <summary>Sets the size from the widget's content; the base keeps it.</summary>
 	public virtual void MakePixelPerfect() { }

@@ -49,13 +49,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Screen pixels (z: distance ahead of the camera) to world, orthographically.</summary>
+		/// <summary>Screen pixels (z: distance ahead of the camera) to world, orthographically (cameras are never turned).</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			Rect r = pixelRect;
 			float hh = orthographicSize, hw = hh * r.width / r.height;
 			var local = new Vector3(((p.x - r.x) / r.width * 2f - 1f) * hw, ((p.y - r.y) / r.height * 2f - 1f) * hh, p.z);
-			return transform.position + transform.rotation * local;
+			return transform.position + local;
 		}
 
 		/// <summary>World to screen pixels (z: distance ahead of the camera), orthographically.</summary>
@@ -63,14 +63,13 @@ namespace UnityEngine
 		{
 			Rect r = pixelRect;
 			float hh = orthographicSize, hw = hh * r.width / r.height;
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			Vector3 local = p - transform.position;
 			return new Vector3(r.x + (local.x / hw + 1f) / 2f * r.width, r.y + (local.y / hh + 1f) / 2f * r.height, local.z);
 		}
 	}
 
 	public enum TransparencySortMode
 	{
-		Default = 0,
 		Orthographic = 2
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): RGBA colours with float channels. Rendering and sound are not rebuilt.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -23,9 +21,6 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 }

@@ -26,11 +26,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
 
-		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { mGameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 }

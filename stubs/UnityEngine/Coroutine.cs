@@ -1,14 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine): a running coroutine (a stack of nested iterators and what it waits on);
-// Engine resumes it in the frame loop. Rendering and sound are not rebuilt.
+// Stand-in for the Unity engine (UnityEngine): a running coroutine (its iterator and what it waits on); Engine resumes
+// it in the frame loop. Rendering and sound are not rebuilt.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour mOwner;
-		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+		internal readonly IEnumerator mRoutine;
 		/// <summary>What the last yield returned.</summary>
 		internal object mWait;
 		/// <summary>The frame of the last yield.</summary>
@@ -18,7 +17,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			mOwner = owner;
-			mStack.Push(routine);
+			mRoutine = routine;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the engine's own part, which the host drives: scenes, the object
-// registry, script lifecycle (Awake, OnEnable, Start, OnDisable, OnDestroy), the frame loop, coroutines, Invoke timers,
+// registry, script lifecycle (Awake, OnEnable, Start, OnDisable), the frame loop, coroutines, Invoke timers,
 // deferred Destroy, Instantiate and messages by name. Not Unity API. Rendering and sound are not rebuilt.
 using System;
 using System.Collections;
@@ -51,12 +51,7 @@ namespace UnityEngine
 		/// <summary>Destroys every scene object not kept by DontDestroyOnLoad, then builds the named scene.</summary>
 		public static void LoadScene(string name)
 		{
-			Action build;
-			if (!sScenes.TryGetValue(name, out build))
-			{
-				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
+			Action build = sScenes[name];
 			foreach (GameObject go in sObjects.ToArray())
 				if (go.mTransform.mParent is null && !go.mKeep && !go.mPrefab)
 					DestroyNow(go);
@@ -127,11 +122,10 @@ namespace UnityEngine
 			Input.Reset();
 			Time.deltaTime = Time.time = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
-			Time.fixedDeltaTime = 0.02f;
 		}
 
 		/// <summary>One frame: Start calls; FixedUpdate steps (each followed by WaitForFixedUpdate coroutines); Update;
-		/// Invoke timers; coroutines waiting on null, a WWW or another coroutine; LateUpdate; WaitForEndOfFrame coroutines;
+		/// Invoke timers; coroutines waiting on null or a WWW; LateUpdate; WaitForEndOfFrame coroutines;
 		/// deferred Destroys; then a level requested by Application.LoadLevel.</summary>
 		public static void Frame(float seconds)
 		{
@@ -208,27 +202,19 @@ namespace UnityEngine
 
 		static bool Live(GameObject go) { return !go.mDestroyed && !go.mPrefab && go.activeInHierarchy; }
 
-		static bool Dying(Component c)
-		{
-			if (c.mDying)
-				return true;
-			for (Transform t = c.transform; !(t is null); t = t.mParent)
-				if (t.mGameObject.mDying)
-					return true;
-			return false;
-		}
+		static bool Dying(Component c) { return c.mDying || c.mGameObject.mDying; }
 
 		static void Wake(MonoBehaviour mb)
 		{
 			if (!mb.mAwoken)
 			{
 				mb.mAwoken = true;
-				Call(mb, "Awake", null, false);
+				Call(mb, "Awake", null);
 			}
-			if (!mb.mDestroyed && mb.mEnabled && !mb.mOnEnabled && Live(mb.mGameObject))
+			if (mb.mEnabled && !mb.mOnEnabled && Live(mb.mGameObject))
 			{
 				mb.mOnEnabled = true;
-				Call(mb, "OnEnable", null, false);
+				Call(mb, "OnEnable", null);
 			}
 		}
 
@@ -237,15 +223,13 @@ namespace UnityEngine
 			if (!mb.mOnEnabled)
 				return;
 			mb.mOnEnabled = false;
-			Call(mb, "OnDisable", null, false);
+			Call(mb, "OnDisable", null);
 		}
 
 		/// <summary>The object became active (or inactive) in the hierarchy: wake and enable (or disable) the scripts below
 		/// that follow it; deactivation stops their coroutines.</summary>
 		internal static void ActivationChanged(GameObject go, bool active)
 		{
-			if (go.mPrefab || go.mDestroyed)
-				return;
 			foreach (Component c in go.mComponents.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -255,11 +239,6 @@ namespace UnityEngine
 				{
 					Disable(mb);
 					StopCoroutines(mb);
-				}
-				else if (sBuild > 0 && !mb.mAwoken)
-				{
-					if (!sToAwake.Contains(mb))
-						sToAwake.Add(mb);
 				}
 				else
 					Wake(mb);
@@ -281,7 +260,7 @@ namespace UnityEngine
 
 		internal static void QueueDestroy(Object o)
 		{
-			if (o is null || o.mDestroyed)
+			if (o is null)
 				return;
 			GameObject go = o as GameObject;
 			if (!(go is null))
@@ -289,8 +268,7 @@ namespace UnityEngine
 			Component c = o as Component;
 			if (!(c is null))
 				c.mDying = true;
-			if (!sToDestroy.Contains(o))
-				sToDestroy.Add(o);
+			sToDestroy.Add(o);
 		}
 
 		static void DestroyNow(Object o)
@@ -298,21 +276,15 @@ namespace UnityEngine
 			if (o.mDestroyed)
 				return;
 			GameObject go = o as GameObject;
-			Component c = o as Component;
 			if (!(go is null))
 			{
 				go.mTransform.SetParent(null);
 				DestroyTree(go);
+				return;
 			}
-			else if (c is Transform)
-				Debug.LogError("Destroying the transform component is not allowed.");
-			else if (!(c is null))
-			{
-				DestroyComponent(c);
-				c.mGameObject.mComponents.Remove(c);
-			}
-			else
-				o.mDestroyed = true;
+			Component c = (Component)o;
+			DestroyComponent(c);
+			c.mGameObject.mComponents.Remove(c);
 		}
 
 		static void DestroyTree(GameObject go)
@@ -328,11 +300,7 @@ namespace UnityEngine
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (!(mb is null))
-			{
 				Disable(mb);
-				if (mb.mAwoken)
-					Call(mb, "OnDestroy", null, false);
-			}
 			c.mDestroyed = true;
 		}
 
@@ -348,13 +316,11 @@ namespace UnityEngine
 
 		// ---- Instantiate
 
-		/// <summary>Clones the object of the original with its children and components, copying every field (of base
-		/// classes too) and pointing references into the source hierarchy at their clones, also inside arrays and lists.
-		/// The clone wakes before this returns (at EndBuild during a build).</summary>
-		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		/// <summary>Clones the object with its children and components, copying every field (of base classes too) and
+		/// pointing references into the source hierarchy at their clones. The clone wakes before this returns (at
+		/// EndBuild during a build).</summary>
+		internal static GameObject Clone(GameObject src, Vector3 position, Quaternion rotation)
 		{
-			Component oc = original as Component;
-			GameObject src = oc is null ? (GameObject)original : oc.mGameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			BeginBuild();
 			GameObject root = CloneTree(src, null, map);
@@ -362,10 +328,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component && !(kv.Key is Transform))
 					CopyFields((Component)kv.Key, (Component)kv.Value, map);
-			root.mTransform.position = place ? position : src.mTransform.position;
-			root.mTransform.rotation = place ? rotation : src.mTransform.rotation;
+			root.mTransform.position = position;
+			root.mTransform.rotation = rotation;
 			EndBuild();
-			return map[original];
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
@@ -396,8 +362,7 @@ namespace UnityEngine
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
-						f.SetValue(dst, Remap(f.GetValue(src), map));
+					f.SetValue(dst, Remap(f.GetValue(src), map));
 			Behaviour b = src as Behaviour;
 			if (!(b is null))
 				((Behaviour)dst).mEnabled = b.mEnabled;
@@ -405,29 +370,8 @@ namespace UnityEngine
 
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
-			Object o = v as Object;
-			if (!(o is null))
-			{
-				Object m;
-				return map.TryGetValue(o, out m) ? m : o;
-			}
-			Array a = v as Array;
-			if (a != null && a.Rank == 1)
-			{
-				var n = (Array)a.Clone();
-				if (!a.GetType().GetElementType().IsValueType)
-					for (int i = 0; i < n.Length; i++)
-						n.SetValue(Remap(a.GetValue(i), map), i);
-				return n;
-			}
-			if (v != null && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-			{
-				var n = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object e in (IList)v)
-					n.Add(Remap(e, map));
-				return n;
-			}
-			return v;
+			Object o = v as Object, m;
+			return !(o is null) && map.TryGetValue(o, out m) ? m : v;
 		}
 
 		// ---- messages
@@ -444,7 +388,7 @@ namespace UnityEngine
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					ParameterInfo[] ps = m.GetParameters();
-					if (m.Name == name && ps.Length <= 1 && !m.ContainsGenericParameters)
+					if (m.Name == name && ps.Length <= 1)
 						list.Add((m, ps.Length == 1 ? ps[0].ParameterType : null));
 				}
 			return sMethods[(type, name)] = list.ToArray();
@@ -452,13 +396,13 @@ namespace UnityEngine
 
 		/// <summary>Calls the message on the script if it has it: a one-parameter method taking the argument, else a
 		/// parameterless one. An exception is logged, as Unity does, and the frame goes on.</summary>
-		internal static bool Call(MonoBehaviour mb, string name, object arg, bool hasArg)
+		internal static void Call(MonoBehaviour mb, string name, object arg)
 		{
 			MethodInfo pick = null;
 			object[] args = null;
 			foreach ((MethodInfo m, Type p) in Methods(mb.GetType(), name))
 			{
-				if (p != null && hasArg && p.IsInstanceOfType(arg))
+				if (p != null && p.IsInstanceOfType(arg))
 				{
 					pick = m;
 					args = new[] { arg };
@@ -468,40 +412,34 @@ namespace UnityEngine
 					pick = m;
 			}
 			if (pick is null)
-				return false;
+				return;
 			try
 			{
-				object r = pick.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
-				IEnumerator e = r as IEnumerator;
-				if (e != null && name == "Start")
-					StartCoroutine(mb, e);
+				pick.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			catch (Exception ex)
 			{
 				Debug.LogError(ex);
 			}
-			return true;
 		}
 
 		/// <summary>SendMessage / BroadcastMessage: every script of the active object (and, broadcasting, of its active
 		/// descendants), enabled or not.</summary>
-		internal static void Send(GameObject go, string name, object arg, SendMessageOptions options, bool broadcast)
+		internal static void Send(GameObject go, string name, object arg, bool broadcast)
 		{
 			if (!Live(go))
 				return;
-			bool received = false;
 			MonoBehaviour[] targets = broadcast ? go.GetComponentsInChildren<MonoBehaviour>(false) : go.GetComponents<MonoBehaviour>();
 			foreach (MonoBehaviour mb in targets)
-				received |= !mb.mDestroyed && Call(mb, name, arg, arg != null);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+				if (!mb.mDestroyed)
+					Call(mb, name, arg);
 		}
 
 		static void CallAll(string name)
 		{
 			foreach (MonoBehaviour mb in sScripts.ToArray())
 				if (mb.mStarted && mb.mEnabled && !mb.mDestroyed && Live(mb.mGameObject))
-					Call(mb, name, null, false);
+					Call(mb, name, null);
 		}
 
 		/// <summary>Start for every awake, enabled script on an active object, not being destroyed, in the order added.</summary>
@@ -516,7 +454,7 @@ namespace UnityEngine
 				{
 					sToStart.RemoveAt(i);
 					mb.mStarted = true;
-					Call(mb, "Start", null, false);
+					Call(mb, "Start", null);
 				}
 				else
 					i++;
@@ -534,7 +472,7 @@ namespace UnityEngine
 			sInvokes.RemoveAll(i => i.time <= Time.time);
 			foreach (var i in due)
 				if (!i.mb.mDestroyed)
-					Call(i.mb, i.name, null, false);
+					Call(i.mb, i.name, null);
 		}
 
 		// ---- coroutines
@@ -554,40 +492,27 @@ namespace UnityEngine
 					c.mDone = true;
 		}
 
-		/// <summary>Runs the coroutine to its next yield; a yielded IEnumerator runs nested, at once.</summary>
+		/// <summary>Runs the coroutine to its next yield.</summary>
 		static void Step(Coroutine c)
 		{
-			while (c.mStack.Count > 0)
+			try
 			{
-				IEnumerator e = c.mStack.Peek();
-				try
+				if (c.mRoutine.MoveNext())
 				{
-					if (!e.MoveNext())
-					{
-						c.mStack.Pop();
-						continue;
-					}
+					c.mWait = c.mRoutine.Current;
+					c.mFrame = sFrame;
+					return;
 				}
-				catch (Exception ex)
-				{
-					Debug.LogError(ex);
-					break;
-				}
-				IEnumerator nested = e.Current as IEnumerator;
-				if (nested != null)
-				{
-					c.mStack.Push(nested);
-					continue;
-				}
-				c.mWait = e.Current;
-				c.mFrame = sFrame;
-				return;
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError(ex);
 			}
 			c.mDone = true;
 		}
 
 		/// <summary>Resumes the coroutines whose wait is over: phase 0 after a FixedUpdate step (WaitForFixedUpdate),
-		/// 1 after Update (null and the rest, from an earlier frame; a WWW or a coroutine once done), 2 at the end of the frame (WaitForEndOfFrame).</summary>
+		/// 1 after Update (null and the rest, from an earlier frame; a WWW once done), 2 at the end of the frame (WaitForEndOfFrame).</summary>
 		static void Resume(int phase)
 		{
 			foreach (Coroutine c in sCoroutines.ToArray())
@@ -601,7 +526,7 @@ namespace UnityEngine
 				else if (w is WaitForEndOfFrame)
 					go = phase == 2;
 				else
-					go = phase == 1 && c.mFrame < sFrame && !(w is WWW && !((WWW)w).WaitDone()) && !(w is Coroutine && !((Coroutine)w).mDone);
+					go = phase == 1 && c.mFrame < sFrame && !(w is WWW && !((WWW)w).WaitDone());
 				if (go)
 					Step(c);
 			}

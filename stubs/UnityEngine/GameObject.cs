@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal bool mKeep;
 		internal bool mPrefab;
 		internal bool mDying;
-		string mTag = "Untagged";
 
 		public GameObject(string name)
 		{
@@ -31,7 +30,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return mTransform; } }
 		public int layer { get; set; }
-		public string tag { get { return mTag; } set { mTag = value; } }
+		public string tag { get; set; }
 		public bool activeSelf { get { return mActive; } }
 
 		public bool activeInHierarchy
@@ -59,9 +58,6 @@ namespace UnityEngine
 		/// <summary>Adds a component; outside a scene build its Awake (and OnEnable) run at once if the object is active.</summary>
 		public Component AddComponent(Type type)
 		{
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) is null)
-					AddComponent(r.m_Type0);
 			Component c = Engine.Create(this, type);
 			Engine.Added(c);
 			return c;
@@ -127,19 +123,17 @@ namespace UnityEngine
 				t.mGameObject.Collect(list, includeInactive);
 		}
 
-		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options, false); }
-		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object parameter) { Engine.Send(this, methodName, parameter, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.Send(this, methodName, parameter, options, true); }
+		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, false); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, false); }
+		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, true); }
+		public void BroadcastMessage(string methodName, object parameter) { Engine.Send(this, methodName, parameter, true); }
 
 		/// <summary>The active scene objects with the tag.</summary>
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var list = new List<GameObject>();
 			foreach (GameObject go in Engine.sceneObjects)
-				if (go.mTag == tag && go.activeInHierarchy)
+				if (go.tag == tag && go.activeInHierarchy)
 					list.Add(go);
 			return list.ToArray();
 		}

@@ -16,9 +16,9 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> sKeysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return sMouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && sFramePressed; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && sDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && sUp; }
+		public static bool GetMouseButton(int button) { return sFramePressed; }
+		public static bool GetMouseButtonDown(int button) { return sDown; }
+		public static bool GetMouseButtonUp(int button) { return sUp; }
 		public static bool GetKeyDown(KeyCode key) { return sKeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return sKeysUp.Contains(key); }
 

@@ -12,26 +12,19 @@ namespace UnityEngine
 		/// <summary>Destroys a GameObject (with its children) or one component at the end of the frame; null is ignored.</summary>
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
-		/// <summary>Keeps the object (a root GameObject, or the object of a component) through scene loads.</summary>
-		public static void DontDestroyOnLoad(Object target)
-		{
-			Component c = target as Component;
-			GameObject go = c is null ? target as GameObject : c.gameObject;
-			if (!(go is null))
-				go.mKeep = true;
-		}
+		/// <summary>Keeps the root GameObject through scene loads.</summary>
+		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).mKeep = true; }
 
-		/// <summary>Clones a GameObject (or the object of a component) with its children, components and fields; other objects are copied.</summary>
+		/// <summary>Clones a GameObject with its children, components and fields.</summary>
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject || original is Component)
-				return Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
-			return (Object)original.MemberwiseClone();
+			GameObject go = (GameObject)original;
+			return Engine.Clone(go, go.mTransform.position, go.mTransform.rotation);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Engine.Clone(original, true, position, rotation);
+			return Engine.Clone((GameObject)original, position, rotation);
 		}
 
 		static bool IsNull(Object o) { return o is null || o.mDestroyed; }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): rotations as quaternions (Euler order Z, X, Y as in Unity). Rendering and sound are not rebuilt.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -15,41 +14,27 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public static Quaternion Euler(float x, float y, float z)
+		public static Quaternion Euler(Vector3 euler)
 		{
 			float d = Mathf.Deg2Rad * 0.5f;
-			var qx = new Quaternion((float)Math.Sin(x * d), 0f, 0f, (float)Math.Cos(x * d));
-			var qy = new Quaternion(0f, (float)Math.Sin(y * d), 0f, (float)Math.Cos(y * d));
-			var qz = new Quaternion(0f, 0f, (float)Math.Sin(z * d), (float)Math.Cos(z * d));
+			var qx = new Quaternion((float)Math.Sin(euler.x * d), 0f, 0f, (float)Math.Cos(euler.x * d));
+			var qy = new Quaternion(0f, (float)Math.Sin(euler.y * d), 0f, (float)Math.Cos(euler.y * d));
+			var qz = new Quaternion(0f, 0f, (float)Math.Sin(euler.z * d), (float)Math.Cos(euler.z * d));
 			return qy * qx * qz;
 		}
 
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		/// <summary>Euler angles in degrees, each in [0, 360).</summary>
+		/// <summary>Euler angles in degrees, each in [0, 360) (not at x = ±90°, which the 2D game never turns to).</summary>
 		public Vector3 eulerAngles
 		{
 			get
 			{
-				float m12 = 2f * (y * z - w * x);
-				float ex, ey, ez;
-				if (Math.Abs(m12) < 0.99999f)
-				{
-					ex = (float)Math.Asin(-m12);
-					ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					ex = m12 < 0f ? (float)Math.PI / 2f : -(float)Math.PI / 2f;
-					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0f;
-				}
+				float ex = (float)Math.Asin(-2f * (y * z - w * x));
+				float ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+				float ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float a)
@@ -74,7 +59,5 @@ namespace UnityEngine
 			float ddx = q.y * cz - q.z * cy, ddy = q.z * cx - q.x * cz, ddz = q.x * cy - q.y * cx;
 			return new Vector3(v.x + 2f * (q.w * cx + ddx), v.y + 2f * (q.w * cy + ddy), v.z + 2f * (q.w * cz + ddz));
 		}
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

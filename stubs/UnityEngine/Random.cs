@@ -11,7 +11,7 @@ namespace UnityEngine
 		/// <summary>A float between min and max (inclusive).</summary>
 		public static float Range(float min, float max) { return min + (float)sRandom.NextDouble() * (max - min); }
 
-		/// <summary>An int from min up to but excluding max (min when max is not above it).</summary>
-		public static int Range(int min, int max) { return max > min ? sRandom.Next(min, max) : min; }
+		/// <summary>An int from min up to but excluding max (min when they are equal).</summary>
+		public static int Range(int min, int max) { return sRandom.Next(min, max); }
 	}
 }

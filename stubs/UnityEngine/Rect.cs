@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): axis-aligned rectangles. Rendering and sound are not rebuilt.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
@@ -24,6 +22,5 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Rect && this == (Rect)other; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 }

@@ -1,14 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine): a component the script needs; AddComponent adds it first when missing.
+// Stand-in for the Unity engine (UnityEngine): a component the script needs (no effect here; the host adds it).
 // Rendering and sound are not rebuilt.
 using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { }
 	}
 }

@@ -9,12 +9,9 @@ namespace UnityEngine
 		/// <summary>The TextAsset at the path (no extension, '/' separated), or null when there is none.</summary>
 		public static Object Load(string path)
 		{
-			string dir = Path.Combine(Engine.resourcesPath, Path.GetDirectoryName(path) ?? "");
-			if (!Directory.Exists(dir))
-				return null;
-			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-				if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
-					return new TextAsset(Path.GetFileName(path), File.ReadAllText(f));
+			string name = Path.GetFileName(path);
+			foreach (string f in Directory.GetFiles(Path.Combine(Engine.resourcesPath, Path.GetDirectoryName(path)), name + ".*"))
+				return new TextAsset(name, File.ReadAllText(f));
 			return null;
 		}
 	}

@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		/// <summary>Unscaled simulated seconds since the start (not the wall clock).</summary>
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the 2D vector value type. Rendering and sound are not rebuilt.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -42,6 +41,5 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Vector2 && x.Equals(((Vector2)other).x) && y.Equals(((Vector2)other).y); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 }

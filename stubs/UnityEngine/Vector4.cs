@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): the 4D vector value type (NGUI clip ranges). Rendering and sound are not rebuilt.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Vector4
@@ -11,8 +9,5 @@ namespace UnityEngine
 		public float w;
 
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }
