@@ -227,8 +227,11 @@ public class MenuJobTests
 		Assert.Equal(0f, NGUITools.soundVolume);
 		Assert.True(game.Child<UISprite>("ToggleSFX/Off").enabled);
 
+		Transform credits = game.Active("CreditsScroller").transform;
+		float scrolled = credits.localPosition.y;
 		game.Run("click ShowCredits", "wait 1");
 		Assert.Contains("button DismissCredits\n", game.Show());
+		Assert.True(credits.localPosition.y > scrolled);
 		game.Run("click DismissCredits", "wait 1");
 		Assert.DoesNotContain("button DismissCredits\n", game.Show());
 
@@ -242,8 +245,11 @@ public class MenuJobTests
 	[Fact]
 	public void EscapeGoesBackAScreenAndQuitsFromTheMain()
 	{
-		GameSession game = GameSession.Saved(false);
+		GameSession game = GameSession.Saved(false, "i\txp\t40");
 		Menu menu = game.Active("Menu").GetComponent<Menu>();
+		game.Run("click urban2Price", "wait 0.5", "key Escape", "wait 0.5");
+		Assert.False(Engine.quit);
+		Assert.DoesNotContain("button GetCoins\n", game.Show());
 		game.Run("click urban1", "wait 0.5", "key Escape", "wait 0.5");
 		Assert.Equal(Menu.Screens.Main, menu.currentScreen);
 		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 0.5", "key Escape", "wait 0.5");
