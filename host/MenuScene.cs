@@ -130,6 +130,7 @@ public static class MenuScene
 		Button getCoins = MenuButton("GetCoins", getMoreMoney, Menu.ButtonType.ScreenButton, menu, store);
 		getCoins.screen = Menu.Screens.Store;
 		getCoins.slot = Purchases.SlotType.IAP;
+		Message(getCoins.gameObject, menuGO, "HideGetMoreMoney", UIButtonMessage.Trigger.OnClick);
 		Btn("HideGetMoreMoney", getMoreMoney, menuGO);
 		GameObject perfReset = Anchor("perfResetConfirmGO", root, 0f, 1f);
 		menu.perfResetConfirmGO = debug.perfResetConfirmGO = perfReset;
@@ -143,6 +144,7 @@ public static class MenuScene
 		CreditsScroller creditsScroller = scroller.AddComponent<CreditsScroller>();
 		creditsScroller.panel = scroller.GetComponent<UIPanel>();
 		creditsScroller.draggablePanel = scroller.AddComponent<ExtendableDraggablePanel>();
+		creditsScroller.draggablePanel.scale = Vector3.up;
 		GameObject contents = Obj("contents", scroller, typeof(BoxCollider));
 		creditsScroller.contents = contents.AddComponent<ExtendableDraggablePanelContents>();
 		creditsScroller.contents.draggablePanel = creditsScroller.draggablePanel;

@@ -23,7 +23,8 @@ public class CreditsScroller : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Auto-scroll runs until the first press sets this, and nothing here clears it.
+	/// Auto-scroll runs only while this is false. A press sets it to true, and nothing here clears
+	/// it.
 	/// </summary>
 	private bool mPressedOnce = false;
 	void Update () {

@@ -15,6 +15,7 @@ public class DebugGUI : MonoBehaviour {
 	
 	public void PerfResetConfirm()
 	{
+		menuref.ToggleOverlay(true);
 		// Offset (0,0) slides a panel on screen; CancelPopups uses (0,1) to move it back off.
 		Go.to(perfResetConfirmGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0,0)).setEaseType(EaseType.CircOut));
 	}

@@ -452,6 +452,7 @@ public class Menu : MonoBehaviour {
 		Go.to(getMoreMoneyAnchorGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 1.0f)).setEaseType(EaseType.BackOut));
 		Go.to(perfResetConfirmGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 1.0f)).setEaseType(EaseType.BackOut));
 		Go.to(dailyGiftGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 1.0f)).setEaseType(EaseType.BackOut));
+		Go.to(creditsAnchorGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 1.0f)).setEaseType(EaseType.BackOut));
 
 		ToggleOverlay(false);
 		ToggleOverlayGame(false);

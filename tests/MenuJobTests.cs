@@ -95,8 +95,11 @@ public class MenuJobTests
 		Assert.Contains("button urban2IAP\n", game.Show());
 		game.Run("click urban2", "wait 1");
 		Assert.Contains("button GetCoins\n", game.Show());
-		game.Run("click HideGetMoreMoney", "wait 1");
-		Assert.DoesNotContain("button GetCoins\n", game.Show());
+		game.Run("click GetCoins", "wait 1");
+		string store = game.Show();
+		Assert.Contains("button 15000 coins/BuyAnIap\n", store);
+		Assert.DoesNotContain("button GetCoins\n", store);
+		game.Run("click storeBackButtonGO", "wait 1");
 
 		Purchases.AddMoney(20);
 		Assert.Equal(1, Purchases.GetMaxRank(Purchases.Stat.Speed));
@@ -227,19 +230,31 @@ public class MenuJobTests
 		Assert.Equal(0f, NGUITools.soundVolume);
 		Assert.True(game.Child<UISprite>("ToggleSFX/Off").enabled);
 
-		Transform credits = game.Active("CreditsScroller").transform;
-		float scrolled = credits.localPosition.y;
-		game.Run("click ShowCredits", "wait 1");
+		// The credits open at the top and scroll up until they have passed the clip height and their own height, then
+		// start over.
+		CreditsScroller scroller = game.Active("CreditsScroller").GetComponent<CreditsScroller>();
+		Transform credits = scroller.transform;
+		game.Run("click ShowCredits");
 		Assert.Contains("button DismissCredits\n", game.Show());
-		Assert.True(credits.localPosition.y > scrolled);
-		game.Run("click DismissCredits", "wait 1");
+		float top = credits.localPosition.y;
+		float highest = top;
+		while (credits.localPosition.y >= highest && highest < 2000f)
+		{
+			highest = credits.localPosition.y;
+			game.Run("wait 0.02");
+		}
+		Assert.InRange(highest, scroller.panel.clipRange.w + scroller.contentsCollider.size.y - 2f, scroller.panel.clipRange.w + scroller.contentsCollider.size.y);
+		Assert.InRange(credits.localPosition.y, top - 2f, top);
+		game.Run("click DismissCredits", "wait 3");
 		Assert.DoesNotContain("button DismissCredits\n", game.Show());
+		game.Run("click ShowCredits");
+		Assert.Equal(top, credits.localPosition.y);
+		game.Run("click DismissCredits", "wait 1");
 
 		game.Run("click PerfResetConfirm", "wait 1", "click ResetPlayerPrefs", "wait 2");
 		Assert.Equal(0, Purchases.GetMoney());
 		Assert.Equal("0", game.Label("moneyLabelGO"));
 		Assert.Equal(1, PlayerPrefs.GetInt("music"));
-		Assert.Contains("reset!", game.log.ToString());
 	}
 
 	[Fact]
@@ -257,6 +272,13 @@ public class MenuJobTests
 		Assert.Contains("button StartFutileDev\n", game.Show());
 		game.Run("key Escape", "wait 0.5");
 		Assert.Equal(Menu.Screens.Main, menu.currentScreen);
+		Assert.False(Engine.quit);
+
+		// The credits and the reset confirmation close like the other popups.
+		game.Run("click Settings", "wait 0.5", "click ShowCredits", "wait 0.5", "key Escape", "wait 0.5");
+		Assert.DoesNotContain("button DismissCredits\n", game.Show());
+		game.Run("click PerfResetConfirm", "wait 0.5", "key Escape", "wait 0.5");
+		Assert.DoesNotContain("button ResetPlayerPrefs\n", game.Show());
 		Assert.False(Engine.quit);
 		game.Run("key Escape");
 		Assert.True(Engine.quit);

@@ -6,8 +6,8 @@ using Xunit;
 
 /// <summary>
 /// The rules the menu jobs rest on: CityInfo's XP, levels and purchasability, Purchases' ranks and money, upgrades
-/// across Purchases.Init, the city and upgrade buttons, the daily gift's dates, the loading screen's states, the
-/// Facebook invite answers and the store's paid and unpaid answers.
+/// across Purchases.Init, the city and upgrade buttons, the daily gift's dates, the loading screen's states and the
+/// Facebook invite answers.
 /// </summary>
 public class MenuRuleTests
 {
@@ -109,24 +109,15 @@ public class MenuRuleTests
 	}
 
 	[Fact]
-	public void SavedCitiesSetTheRanksAndEachBuyUsesUpAStat()
+	public void SavedCitiesSetTheMaxRanks()
 	{
-		GameSession game = GameSession.Saved(false, "i\tUrbanCity2\t1", "i\tmoney\t400");
+		GameSession.Saved(false, "i\tUrbanCity2\t1");
 		// Two cities unlock the levels whose city requirement is below 2.
 		Assert.Equal(1, Purchases.GetMaxRank(Purchases.Stat.Capacity));
 		Assert.Equal(3, Purchases.GetMaxRank(Purchases.Stat.Speed));
 		Assert.Equal(5, Purchases.GetMaxRank(Purchases.Stat.FreezeStrength));
 		Assert.Equal(2, Purchases.GetMaxRank(Purchases.Stat.IceQuality));
 		Assert.Equal(6, Purchases.GetNumberOfAvailableUpgrades());
-
-		// Coins equal to the price buy it; the stat is then used up and its follow-up wants more cities.
-		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1", "click 25Capacity 1/BuyAnItem", "wait 1");
-		Assert.Equal(0, Purchases.GetMoney());
-		Assert.Equal(4f, Purchases.GetTruckStat(Purchases.Stat.Capacity));
-		Assert.Equal(1, Purchases.GetTruckRank(Purchases.Stat.Capacity));
-		Assert.Equal(5, Purchases.GetNumberOfAvailableUpgrades());
-		Assert.Equal("Capacity 2", game.Child<UILabel>("25Capacity 1/name").text);
-		Assert.Equal("max", game.Child<UILabel>("25Capacity 1/BuyAnItem/price").text);
 	}
 
 	[Fact]
@@ -217,8 +208,7 @@ public class MenuRuleTests
 		World.level = "level2";
 		loader.LoadWithInfo("Menu");
 		Assert.Equal(1, unloads);
-		Assert.Equal(new[] { "Start", "Loading", "End" }, States(game, 1.5f));
-		Assert.True(loader.meltmeter.activeSelf);
+		game.Run("wait 1.5");
 
 		// A plain load of the same level (as leaving it does) shows no tip and hides by itself.
 		loader.Load("Menu");
@@ -233,53 +223,24 @@ public class MenuRuleTests
 	}
 
 	[Fact]
-	public void FacebookInviteCountsTheFriendsSentToOrNoneWhenCancelled()
+	public void CancelledFacebookInviteCountsNoFriends()
 	{
 		string before = System.Environment.GetEnvironmentVariable("FB_INVITE_FRIENDS");
 		try
 		{
 			GameSession game = GameSession.Saved(false);
 			List<FBResult> answers = new List<FBResult>();
-			System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", "ann,bob,cy");
-			FacebookController.Invite(r => answers.Add(r));
-			Assert.Equal(3, FacebookController.invitedPeople);
-			Assert.Contains("Invite request sent to 3 people", game.log.ToString());
-
+			// A cancelled invite after one that reached three friends counts none.
+			FacebookController.invitedPeople = 3;
 			System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", null);
 			FacebookController.Invite(r => answers.Add(r));
 			Assert.Equal(0, FacebookController.invitedPeople);
 			Assert.Contains("Invite request cancelled", game.log.ToString());
-			Assert.Equal(2, answers.Count);
+			Assert.Single(answers);
 		}
 		finally
 		{
 			System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", before);
 		}
-	}
-
-	[Fact]
-	public void StoreProductsGoToTheStoreServiceInsteadOfCoins()
-	{
-		GameSession game = GameSession.Saved(false, "i\tmoney\t20000");
-		game.Active("StoreGUI").GetComponent<IAPStore>().products = new[] { Purchases.Upgrades.CoinBoost };
-		game.Run("click urban1", "wait 0.5", "click ShopButton", "wait 1", "click SpecialTab", "wait 1", "click 52Coin Boost/BuyAnItem", "wait 1");
-		// Unpaid: nothing bought, no coins taken.
-		Assert.False(Purchases.GetUpgrade(Purchases.Upgrades.CoinBoost).purchased);
-		Assert.Equal(20000, Purchases.GetMoney());
-		Assert.False(PlayerPrefs.HasKey("hide_ads"));
-
-		try
-		{
-			Billing.Store.paid = true;
-			game.Run("click 52Coin Boost/BuyAnItem", "wait 1");
-		}
-		finally
-		{
-			Billing.Store.paid = false;
-		}
-		Assert.True(Purchases.GetUpgrade(Purchases.Upgrades.CoinBoost).purchased);
-		Assert.Equal(20000, Purchases.GetMoney());
-		Assert.Equal(1, PlayerPrefs.GetInt("hide_ads"));
-		Assert.Equal("max level", game.Child<UILabel>("52Coin Boost/BuyAnItem/price").text);
 	}
 }

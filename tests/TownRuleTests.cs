@@ -14,14 +14,19 @@ public class TownRuleTests
 	private GameSession mGame;
 	private Town mTown;
 
-	/// <summary>Starts a level of a city as the level panel does (Menu.startGame), lets it load and presses Start.</summary>
-	void Play(Environment.Type environment, int city, int level)
+	/// <summary>
+	/// A debug build: the logo's buttons buy every city, then the city's level panel starts the level; waits for it to
+	/// load and presses Start.
+	/// </summary>
+	void Play(string city, int level)
 	{
-		mGame = new GameSession();
-		Environment.currentEnvironment = environment;
-		Environment.currentCity = city;
-		mGame.Active("Menu").SendMessage("startGame", level);
-		mGame.Run("wait 4", "click startStartButton", "wait 0.1");
+		mGame = new GameSession(debug: true);
+		mGame.Run("click LogoClicked", "wait 0.5", "click BuyMin9", "wait 0.5", "click " + city, "wait 0.5",
+			"click StartFutileDev", "wait 0.5", "click Grid/startGame(Clone)#" + level);
+		for (int i = 0; i < 100 && mGame.Active("startStartButton") == null; i++)
+			mGame.Run("wait 0.1");
+		Assert.NotNull(mGame.Active("startStartButton"));
+		mGame.Run("click startStartButton", "wait 0.1");
 		mTown = World.instance.town;
 	}
 
@@ -51,10 +56,32 @@ public class TownRuleTests
 		return count;
 	}
 
+	/// <summary>The pickups held in the game interface's slots.</summary>
+	static int HeldPickups()
+	{
+		return Array.FindAll(ICDMain.instance.gameIC.pickupHolder.slots, s => s.pickupSprite.enabled).Length;
+	}
+
+	/// <summary>The houses wishing for the ice type.</summary>
+	int Wishes(Ice.Type iceType)
+	{
+		int count = 0;
+		for (int x = 0; x < mTown.townWidth; x++)
+		{
+			for (int y = 0; y < mTown.townHeight; y++)
+			{
+				House house = mTown.GetWishBuilding(x, y);
+				if (house != null && house.parentTile == T(x, y) && house.CanConsumeIce(iceType) > 0)
+					count++;
+			}
+		}
+		return count;
+	}
+
 	[Fact]
 	public void TilesAreEnteredFromNeighboursThroughTheExclusiveSideWhenEmptyAndOpen()
 	{
-		Play(Environment.Type.Urban, 3, 2);
+		Play("urban3", 2);
 		// Only a neighbour leads in, and only onto a road.
 		Assert.True(T(1, 7).IsDrivableFrom(T(2, 7)));
 		Assert.False(T(1, 7).IsDrivableFrom(T(3, 7)));
@@ -87,7 +114,7 @@ public class TownRuleTests
 	[Fact]
 	public void TruckLoadsOncePassingADepotAndStopsOnlyForTheWishedColourAndWishesComeAgainEachLevelLength()
 	{
-		Play(Environment.Type.Urban, 2, 2);
+		Play("urban2", 2);
 		Truck truck = mTown.spawn.trucks[0];
 		House house = (House)T(4, 2).building;
 		// Through the blue depot (3,4) and back down: one load, then on.
@@ -123,7 +150,7 @@ public class TownRuleTests
 	[Fact]
 	public void PartyHoldsNormalWishesAndTheWishTimerAndItsClockStartsWithTheFirstDelivery()
 	{
-		Play(Environment.Type.Urban, 2, 1);
+		Play("urban2", 1);
 		Truck truck = mTown.spawn.trucks[0];
 		House party = (House)T(2, 8).building;
 		House normal = (House)T(1, 0).building;
@@ -157,7 +184,7 @@ public class TownRuleTests
 	[Fact]
 	public void FreezeTimesAddUpAndTheHeapGainsAThirdOfAUnitASecondMeanwhile()
 	{
-		Play(Environment.Type.Urban, 2, 2);
+		Play("urban2", 2);
 		IceHeap heap = mTown.iceHeap;
 		heap.Freeze(2f);
 		heap.Freeze(1f);
@@ -175,7 +202,7 @@ public class TownRuleTests
 	[Fact]
 	public void OneWaysComeFromMapAndEventsPermanentBlocksBuildNoRoadAndEventFlagsCombine()
 	{
-		Play(Environment.Type.Desert, 2, 2);
+		Play("desert2", 2);
 		// The map's one-ways (up at (0,2), down at (6,2)) and the oneWay events (down at (0,6), up at (6,6)).
 		Assert.True(T(0, 2).IsDrivableFrom(T(0, 3)));
 		Assert.False(T(0, 2).IsDrivableFrom(T(0, 1)));
@@ -205,7 +232,7 @@ public class TownRuleTests
 		Assert.Equal(Town.PERMANENT_ONE_WAY_RIGHT, perm[6, 1]);
 
 		// urban2 level3 closes the map's road at (0,2) for good.
-		Play(Environment.Type.Urban, 2, 3);
+		Play("urban2", 3);
 		Assert.Null(T(0, 2).drivable);
 		Assert.NotNull(T(0, 1).drivable);
 	}
@@ -213,7 +240,7 @@ public class TownRuleTests
 	[Fact]
 	public void LevelEventsPlaceWishesBlockadesAndPickupsOnlyWhereTheyFit()
 	{
-		Play(Environment.Type.Urban, 2, 2);
+		Play("urban2", 2);
 		House house = (House)T(5, 4).building;
 		mTown.InitSpawns("{\"level\":2,\"city\":\"urban2\",\"length\":60,\"events\":["
 			+ "{\"type\":\"wish\",\"x\":3,\"y\":5,\"iceType\":0,\"time\":1},{\"type\":\"wish\",\"x\":5,\"y\":4,\"iceType\":1,\"time\":1},"
@@ -223,13 +250,16 @@ public class TownRuleTests
 		Assert.Equal(1, house.CanConsumeIce(Ice.Type.Blue));
 		Assert.Equal(0, house.CanConsumeIce(Ice.Type.Green));
 		Assert.True(T(4, 5).drivable.isBlocked);
+		// The green wish on the road (3,5) went to no house, and the block on the house (5,4) built no road there.
+		Assert.Equal(0, Wishes(Ice.Type.Green));
+		Assert.Null(T(5, 4).drivable);
 		Assert.True(T(6, 3).truckDrivesOver.Target is Pickup);
 	}
 
 	[Fact]
-	public void TeleporterTakesOnlyTrucksWhoseRouteEndsOnItAndKeepsThemOnTheOtherSide()
+	public void TeleporterLeavesARouteOverItToBeDrivenAndItsPartnerNeverSendsATruckBack()
 	{
-		Play(Environment.Type.Forest, 3, 1);
+		Play("forest3", 1);
 		Truck truck = T(0, 1).truck;
 		// A route over the teleporter (3,2) is driven to its end.
 		Drag(truck, "1 1 2 1 3 1 3 2 3 3");
@@ -237,7 +267,7 @@ public class TownRuleTests
 		Assert.Same(T(3, 3), truck.currentTile);
 		Assert.Equal(0, truck.numTiles);
 
-		// One ending on it sends the truck to the partner (3,8), which never sends it back.
+		// Once a route ending on it has sent the truck to the partner (3,8), the partner keeps it, frame after frame.
 		Drag(truck, "3 2");
 		mGame.Run("wait 2");
 		for (int i = 0; i < 30; i++)
@@ -250,16 +280,17 @@ public class TownRuleTests
 	[Fact]
 	public void PickupsWaitOnTheRoadForAFreeSlotComeAtRandomAfterTheirIntervalAndGoAtCollection()
 	{
-		Play(Environment.Type.Urban, 2, 2);
+		Play("urban2", 2);
 		Tile tile = mTown.spawn.trucks[0].currentTile;
 		for (int i = 0; i < 4; i++)
 			mTown.SpawnPickup("freeze", tile);
 		mGame.Run("wait 0.1");
-		// Three slots are taken; the fourth stays until a slot is used.
+		// Three slots are taken; the fourth stays on the road until a slot is freed, then takes it.
 		Assert.Equal(1, Pickups(tile));
+		Assert.Equal(3, HeldPickups());
 		mGame.Run("click PickupClicked1", "wait 0.1");
-		Assert.True(mTown.iceHeap.isFrozen);
 		Assert.Equal(0, Pickups(tile));
+		Assert.Equal(3, HeldPickups());
 
 		// Placing pickups restarted the random pickup clock; one comes when it passes its interval (never on a road that
 		// gets a blockade), none while they are off.

@@ -11,6 +11,9 @@ public class UIDraggablePanel : MonoBehaviour
 	/// <summary>True while the contents are pressed.</summary>
 	protected bool mPressed;
 
+	/// <summary>The axes the contents scroll along (1 on, 0 off), as the scene sets it.</summary>
+	public Vector3 scale = Vector3.one;
+
 	UIPanel mPanel;
 
 	public UIPanel panel
@@ -45,17 +48,17 @@ public class UIDraggablePanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Scrolls back to the start: on each axis where the contents overflow the clip area, their left or top edge
-	/// goes to the area's left or top edge.
+	/// Scrolls back to the start: on each axis the contents scroll along, their left or top edge goes to the clip
+	/// area's left or top edge.
 	/// </summary>
 	public void ResetPosition()
 	{
 		Bounds b = bounds;
 		Vector4 cr = panel.clipRange;
 		Vector3 move = Vector3.zero;
-		if (b.size.x > cr.z)
+		if (scale.x != 0f)
 			move.x = cr.x - cr.z * 0.5f - b.min.x;
-		if (b.size.y > cr.w)
+		if (scale.y != 0f)
 			move.y = cr.y + cr.w * 0.5f - b.max.y;
 		MoveRelative(move);
 	}
