@@ -69,6 +69,10 @@ public class DebugGUI : MonoBehaviour {
 		GameObject panel = levelPanelGO.transform.Find("Grid").gameObject;
 		
 		CityInfo.City city = CityInfo.GetCity(Environment.currentEnvironment, Environment.currentCity);
+		// The buttons of an earlier opening are removed first, and leave the grid at once.
+		foreach (Transform child in panel.transform)
+			Destroy(child.gameObject);
+		panel.transform.DetachChildren();
 		// Builds one button per level of the current city, numbered from 1, each calling startGame
 		// on this object with its level.
 		for(int i = 1; i <= city.levelCount;i++)

@@ -384,8 +384,11 @@ public class FacebookInterfaceGame : MonoBehaviour
 			}
 		}
 
-		// Runs on every path, so the overlay fades out even after a popup was shown above.
-		ToggleOverlay(false);
+		// Runs on the paths that show no popup above, so a popup keeps its overlay.
+		if (facebookInviteSignal != null || (result != null && FacebookController.invitedPeople <= 0))
+		{
+			ToggleOverlay(false);
+		}
 		// Clears any "Invite Friends" state so a later popup confirm does not start the invite
 		// again.
 		status = "none";

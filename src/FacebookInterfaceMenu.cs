@@ -258,12 +258,18 @@ public class FacebookInterfaceMenu : MonoBehaviour
 	//get avatar from fb for higscore
 	IEnumerator GetAvatar (string userid, int i)
 	{			
+		// The rows this download belongs to; a refresh replaces them while it runs.
+		HighscoreEntree[] entrees = spawnedEntrees;
 		WWW url = new WWW("https://graph.facebook.com/" + userid + "/picture?width=100&height=100");
 		// The 64x64 size is a placeholder; LoadImageIntoTexture resizes it to the downloaded
 		// image.
 		Texture2D avatar = new Texture2D(64, 64, TextureFormat.DXT1, false);
 		
 		yield return url;
+		if (entrees != spawnedEntrees)
+		{
+			yield break;
+		}
 		// check for errors
 		if (url.error == null)
 		{
@@ -294,6 +300,8 @@ public class FacebookInterfaceMenu : MonoBehaviour
 	// Hide Scores
 	public void HideScores ()
 	{
+		// Ends the highscore flow, so a later login's popup no longer loads the scores.
+		status = "idle";
 		ToggleOverlay(false);
 		Go.to(highscorePanel.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
 	}

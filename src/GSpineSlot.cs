@@ -27,7 +27,8 @@ public class GSpineSlot : FContainer
         get { return _color; }
         set
         {
-            // The colour is stored and passed to the attachment only if one exists.
+            // The colour is stored and passed to the attachment if one exists; a later one gets it
+            // when it is created.
             _color = value;
             if (_attachment != null) _attachment.color = _color;
         }
@@ -46,6 +47,7 @@ public class GSpineSlot : FContainer
             else
             {
                 _attachment = new GSpineAttachment(_slot);
+                _attachment.color = _color;
                 AddChild(_attachment);
             }
         }

@@ -397,10 +397,10 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		pauseAnchor.gameObject.SetActive(true);
 		// Tween
 		pauseAnchor.transform.localScale = Vector3.one * POPUP_BEGIN_SCALE;
-		Go.to ( pauseAnchor.transform, POPUP_SPEED, mPopupTC );
+		Go.to ( pauseAnchor.transform, POPUP_SPEED, new TweenConfig().scale ( Vector3.one, false ).setEaseType ( EaseType.BackOut ).setUpdateType ( UpdateType.TimeScaleIndependentUpdate ) );
 		ICDMain.isPaused = true;
-		// timeScale 0 stops physics and scaled tweens while paused. The popup tween still runs
-		// because it uses FixedUpdate.
+		// timeScale 0 stops physics, FixedUpdate and scaled tweens while paused. The popup tween
+		// still runs because it is independent of the time scale.
 		Time.timeScale = 0;
 	}
 

@@ -47,6 +47,7 @@ public class HoldablePickup: Pickup
 		if (mTile.town.world.main.gameIC.pickupHolder.AddPickup(this, container.LocalToScreen(GetPosition())))
 		{
 			PickedUp(t);
+			mTile.town.switchToCollect -= SwitchToCollect;
 			container.RemoveChild(this);
 		}
 	}

@@ -25,7 +25,7 @@ public class LoadingLoop : MonoBehaviour
 		else
 		{
 			Go.to(transform.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f), false).setEaseType(EaseType.EaseOutBack));
-			Go.killAllTweensWithTarget(spriteGO);
+			Go.killAllTweensWithTarget(spriteGO.transform);
 		}
 	}
 }

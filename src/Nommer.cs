@@ -125,11 +125,11 @@ public class Nommer : FContainer
 			
 			chain.timeScale = 1.5f;
 
-			// Rise and rotation durations follow the chain's total duration so they finish with
-			// it.
-			Go.to(sprite, chain.totalDuration, new TweenConfig().floatProp("y", 100).setEaseType(EaseType.SineOut));
+			// Rise and rotation durations follow the chain's total duration at its time scale so
+			// they finish with it.
+			Go.to(sprite, chain.totalDuration / chain.timeScale, new TweenConfig().floatProp("y", 100).setEaseType(EaseType.SineOut));
 			Go.to(sprite, .2f, new TweenConfig().floatProp("alpha", 1).setEaseType(EaseType.SineOut));
-			Go.to(sprite, chain.totalDuration*.8f, new TweenConfig().floatProp("rotation", finalRotateTo).setEaseType(EaseType.SineOut));
+			Go.to(sprite, chain.totalDuration*.8f / chain.timeScale, new TweenConfig().floatProp("rotation", finalRotateTo).setEaseType(EaseType.SineOut));
 
 			chain.rewind();
 			chain.play();

@@ -51,8 +51,8 @@ public class ScorePopup : MonoBehaviour {
 
 		TweenChain chain = new TweenChain();
 		chain.append(mFadeInTween);
-		// Hold time is 1.0 - 0.4 = 0.6 s.
-		chain.appendDelay(POPUP_TIME-FADE_OUT_TIME);
+		// Hold time is 1.0 - 0.1 - 0.4 = 0.5 s, so the fade ends with the popup.
+		chain.appendDelay(POPUP_TIME-FADE_IN_TIME-FADE_OUT_TIME);
 		chain.append(mFadeOutTween);
 		chain.play();
 

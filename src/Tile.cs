@@ -112,11 +112,14 @@ public class Tile : FContainer
 	
 	public void AttachBuilding(Building givenBuilding) {
 		mBuilding = givenBuilding;
+		// The targets depend on the building, so they are built again on the next query.
+		mTargets = null;
 	}
 	
 	public void DetachBuilding(Building givenBuilding) {
 		if (mBuilding == givenBuilding) {
 			mBuilding = null;
+			mTargets = null;
 		} else {
 			Debug.LogError("Trying to detach non-attached building!");
 			return;

@@ -163,8 +163,8 @@ public class Town: FContainer
 			wishTimer += Time.deltaTime * WishTimer.speed;
 			randomPickupTimer += Time.deltaTime * WishTimer.speed;
 
-			// randomPickupTimer is never reset here, so once past the interval a random pickup
-			// spawns every frame.
+			// randomPickupTimer is not reset here: the new pickup's constructor resets it, so the
+			// next random pickup comes one interval later.
 			if (randomPickupTimer > RANDOM_PICKUP_INTERVAL && spawnRandomPickups)
 			{
 				Debug.Log("Spawn random pickup");
@@ -355,13 +355,12 @@ public class Town: FContainer
 		startPos.y -= Tile.TILE_SIZE/2;
 		Vector2 clickPos = GlobalToLocal(pos);
 
-		// Casting to int truncates toward zero, so points up to one tile left of or below the map
-		// still give column or row 0 and are not rejected.
-		int clickX = (int)(clickPos.x - startPos.x);
-		int clickY = (int)(clickPos.y - startPos.y);
+		// Flooring keeps points left of or below the map negative, so they are rejected below.
+		int clickX = Mathf.FloorToInt(clickPos.x - startPos.x);
+		int clickY = Mathf.FloorToInt(clickPos.y - startPos.y);
 
-		int gridX = clickX / (int)Tile.TILE_SIZE;
-		int gridY = clickY / (int)Tile.TILE_SIZE;
+		int gridX = Mathf.FloorToInt((float)clickX / Tile.TILE_SIZE);
+		int gridY = Mathf.FloorToInt((float)clickY / Tile.TILE_SIZE);
 		
 		if (gridX >= 0 && gridX < townWidth && gridY >= 0 && gridY < townHeight)
 		{

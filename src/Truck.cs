@@ -335,8 +335,8 @@ public class Truck : StateMachineFutile, IIceReporter
 						// OnClick.
 						base.currentState = Truck.TruckState.WaitingForBuilding;
 						this.truckSprite.TruckStopped();
+						break;
 					}
-					break;
 				}
 				else
 				{

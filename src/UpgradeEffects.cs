@@ -18,13 +18,13 @@ public class UpgradeEffects {
 			TruckFire.fireEmission 	= 5;
 		}
 
-		if(Purchases.GetUpgrade(Purchases.Upgrades.Speed12).purchased ) {
+		if(Purchases.GetUpgrade(Purchases.Upgrades.Speed8).purchased ) {
 			TruckFire.activeTime 	= 1f;
 			TruckFire.fireEmission 	= 15;
 		}
 
-		// Checked after Speed12, so owning Speed8 overrides it with the longest fire time.
-		if(Purchases.GetUpgrade(Purchases.Upgrades.Speed8).purchased ) {
+		// Checked after Speed8, so owning Speed12 overrides it with the longest fire time.
+		if(Purchases.GetUpgrade(Purchases.Upgrades.Speed12).purchased ) {
 			TruckFire.activeTime 	= 1.5f;
 			TruckFire.fireEmission 	= 15;
 		}

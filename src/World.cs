@@ -114,7 +114,7 @@ public class World: FContainer
 		townDoc.XmlResolver = null;
 		try{
 			townDoc.LoadXml(xml);
-		}catch(System.IO.IOException e){
+		}catch(XmlException e){
 			Debug.Log ("Error loading xml:\n" + e);
 		}finally{
 			// Runs even if loading fails, on whatever the document holds.

@@ -423,6 +423,7 @@ public class GameJobTests
 		float time = town.wishTimer;
 		float energy = town.iceHeap.energy;
 		mGame.Run("wait 1");
+		Assert.Equal(1f, gameIC.pauseAnchor.transform.localScale.x, 3);
 		Assert.Equal(time, town.wishTimer);
 		Assert.Equal(energy, town.iceHeap.energy);
 
@@ -460,6 +461,11 @@ public class GameJobTests
 		Assert.Equal(30, Purchases.GetMoney());
 		mGame.Run("click Finished_PostToFacebookClicked", "wait 1", "click ConfirmPopup", "wait 1", "click ConfirmScreenshot", "wait 1");
 		Assert.Equal("Posted to facebook! 10 free extra coins for you!", mGame.Label("finishedMoneyTextLabel"));
+		// The spinner shown during the upload stops once the post is answered.
+		Transform spinner = gameIC.facebookref.loadingBars.spriteGO.transform;
+		float turn = spinner.eulerAngles.z;
+		mGame.Run("wait 0.5");
+		Assert.Equal(turn, spinner.eulerAngles.z);
 		mGame.Run("click finishedMoneyOkayButton", "wait 1");
 		string friends = System.Environment.GetEnvironmentVariable("FB_INVITE_FRIENDS");
 		System.Environment.SetEnvironmentVariable("FB_INVITE_FRIENDS", "ann,bob");

@@ -306,6 +306,14 @@ public class MenuJobTests
 		Assert.False(FB.IsLoggedIn);
 		Assert.Contains("button CallFBLogin\n", game.Show());
 
+		// A login from the highscore panel loads the scores; a later one from the menu only closes its popup.
+		game.Run("click ShowHighscore", "wait 1", "click highscorePanel/CallFBLogin", "wait 1", "click ConfirmPopup", "wait 1",
+			"click HideScores", "click CallFBLogout", "wait 1");
+		int loads = game.log.ToString().Split("getting highscores").Length;
+		game.Run("click CallFBLogin", "wait 1", "click ConfirmPopup", "wait 1");
+		Assert.Equal(loads, game.log.ToString().Split("getting highscores").Length);
+		Assert.Equal(1.5f, game.Active("overlayGO").GetComponent<UIAnchor>().relativeOffset.y);
+
 		game = new GameSession(false, GameSession.savedPrefs);
 		game.Run("wait 1");
 		Assert.DoesNotContain("firstLoginGO", game.Show());

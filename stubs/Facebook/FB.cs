@@ -62,7 +62,8 @@ public static class FB
 	{
 		photos.Add(formData);
 		Debug.Log("FB: posted a photo to " + query);
-		callback(new FBResult("{\"id\":\"" + photos.Count + "\"}"));
+		// The upload runs in the background: its answer comes after the caller has returned.
+		new GameObject("FacebookUpload").AddComponent<Loader>().done = () => callback(new FBResult("{\"id\":\"" + photos.Count + "\"}"));
 	}
 
 	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)

@@ -89,6 +89,13 @@ namespace UnityEngine
 
 		public int childCount { get { return mChildren.Count; } }
 
+		/// <summary>Unparents every child; each keeps its world position.</summary>
+		public void DetachChildren()
+		{
+			foreach (Transform c in mChildren.ToArray())
+				c.parent = null;
+		}
+
 		/// <summary>The direct child with the name, or a path of names joined by '/'; null when missing.</summary>
 		public Transform Find(string name)
 		{
