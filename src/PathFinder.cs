@@ -38,7 +38,7 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 		this.mTruck = truck;
 		// Holds MAX_PATH_TILES entries; the guards below stop appending at index 127, so at most
 		// 127 tiles are stored.
-		this.mTiles = new Tile[128];
+		this.mTiles = new Tile[MAX_PATH_TILES];
 		this.mIndicatorSprite = new FSprite("gui/touch");
 		this.mIndicatorSprite.isVisible = false;
 		// The touch area is the truck sprite's rect grown by 25.6 units, a fifth of the 128-unit
@@ -113,7 +113,7 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 		{
 			// The tileIndex > 0 check makes the tileIndex == 0 test always false here; the first
 			// tile always comes from HandleSingleTouchBegan.
-			if (tileForTouch.drivable != null && this.tileIndex < 127 && (this.tileIndex == 0 || tileForTouch != this.mTiles[this.tileIndex - 1]) && this.tileIndex > 0 && this.mTiles[this.tileIndex - 1].IsDirectlyConnectedTo(tileForTouch))
+			if (tileForTouch.drivable != null && this.tileIndex < MAX_PATH_TILES - 1 && (this.tileIndex == 0 || tileForTouch != this.mTiles[this.tileIndex - 1]) && this.tileIndex > 0 && this.mTiles[this.tileIndex - 1].IsDirectlyConnectedTo(tileForTouch))
 			{
 				this.RoadHit(tileForTouch);
 			}
@@ -148,10 +148,10 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 		Tile[] neighbours = tile.neighbours;
 		for (int i = 0; i < neighbours.Length; i++)
 		{
-			Tile tile2 = neighbours[i];
-			if (tile2 != null && tile2.drivable != null && tile2.HasVisibleRoad(i) && this.tileIndex > 0 && tile2.IsDirectlyConnectedTo(this.mTiles[this.tileIndex - 1]))
+			Tile neighbour = neighbours[i];
+			if (neighbour != null && neighbour.drivable != null && neighbour.HasVisibleRoad(i) && this.tileIndex > 0 && neighbour.IsDirectlyConnectedTo(this.mTiles[this.tileIndex - 1]))
 			{
-				result = tile2;
+				result = neighbour;
 			}
 		}
 		return result;
@@ -162,11 +162,10 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 		// The same checks as in HandleSingleTouchMoved, repeated because GetConnectedNeighbourRoad
 		// can pass in another tile or null. A null tile fails IsDirectlyConnectedTo before any
 		// member of it is read.
-		if (this.tileIndex < 127 && (this.tileIndex == 0 || tileHit != this.mTiles[this.tileIndex - 1]) && this.tileIndex > 0 && this.mTiles[this.tileIndex - 1].IsDirectlyConnectedTo(tileHit) && tileHit.IsDrivableFrom(this.mTiles[this.tileIndex - 1]))
+		if (this.tileIndex < MAX_PATH_TILES - 1 && (this.tileIndex == 0 || tileHit != this.mTiles[this.tileIndex - 1]) && this.tileIndex > 0 && this.mTiles[this.tileIndex - 1].IsDirectlyConnectedTo(tileHit) && tileHit.IsDrivableFrom(this.mTiles[this.tileIndex - 1]))
 		{
-			Tile tile = tileHit;
 			// A depot may be entered only from its neighbours[2] tile, and left only back to it.
-			if (tile.building != null && tile.building.GetType() == typeof(Depot) && this.mTiles[this.tileIndex - 1] != tileHit.neighbours[2])
+			if (tileHit.building != null && tileHit.building.GetType() == typeof(Depot) && this.mTiles[this.tileIndex - 1] != tileHit.neighbours[2])
 			{
 				Debug.Log("must go up into a depot");
 				return;

@@ -60,7 +60,7 @@ public class Truck : StateMachineFutile, IIceReporter
 
 	private FSprite followNode;
 
-	private Ice.Type mIceTyoe;
+	private Ice.Type mIceType;
 
 	private int mIceAmount;
 
@@ -116,7 +116,7 @@ public class Truck : StateMachineFutile, IIceReporter
 			{
 				// Rises from 0 to 1 as the leader comes within one tile (128 units) of the current
 				// target. At 32 units away it gives (128-32)/128 = 0.75.
-				return Mathf.Clamp01((128f - Mathf.Abs(Vector2.Distance(this.globalLeaderPosition, this.mCurrentTarget.globalPos))) / 128f);
+				return Mathf.Clamp01((Tile.TILE_SIZE - Mathf.Abs(Vector2.Distance(this.globalLeaderPosition, this.mCurrentTarget.globalPos))) / Tile.TILE_SIZE);
 			}
 			return 0f;
 		}
@@ -158,7 +158,7 @@ public class Truck : StateMachineFutile, IIceReporter
 	{
 		get
 		{
-			return this.mIceTyoe;
+			return this.mIceType;
 		}
 	}
 
@@ -168,7 +168,7 @@ public class Truck : StateMachineFutile, IIceReporter
 		{
 			// With no turbo this is 1. Level 1 gives 1.5, and level 2 (timer plus a turbo road)
 			// gives 3, not 1.5 squared.
-			return (this.turboLevel <= 0) ? 1f : (Truck.turboMultiplier * (float)this.turboLevel);
+			return (this.turboLevel <= 0) ? 1f : (Truck.turboMultiplier * this.turboLevel);
 		}
 	}
 
@@ -191,7 +191,7 @@ public class Truck : StateMachineFutile, IIceReporter
 		this.mFire = new TruckFire(this, this.followNode);
 		// Each later truck from this spawn drops in 0.3 s later, so the first drops after 0.7 s
 		// and the third after 1.3 s.
-		Dropper.DropHard(this.truckSprite, 0.7f + (float)spawn.spawnedTrucks * 0.3f);
+		Dropper.DropHard(this.truckSprite, 0.7f + spawn.spawnedTrucks * 0.3f);
 		this.InitIceIndicators();
 		if (Truck.beginFull)
 		{
@@ -205,8 +205,8 @@ public class Truck : StateMachineFutile, IIceReporter
 		base.AddChild(this.truckSprite);
 		base.AddChild(this.pathFinder);
 		base.AddChild(this.mTrail);
-		this.mTrail.SwitchColor(this.mIceTyoe);
-		this.truckSprite.SwitchColor(this.mIceTyoe);
+		this.mTrail.SwitchColor(this.mIceType);
+		this.truckSprite.SwitchColor(this.mIceType);
 		town.iceHeap.AddIceReporter(this);
 		base.currentState = Truck.TruckState.BeginMoving;
 	}
@@ -215,15 +215,15 @@ public class Truck : StateMachineFutile, IIceReporter
 	{
 		for (int i = 0; i < Truck.capacity; i++)
 		{
-			FSprite fSprite = new FSprite("gui/small_ice_icon_" + this.mIceTyoe.colorString());
+			FSprite fSprite = new FSprite("gui/small_ice_icon_" + this.mIceType.colorString());
 			// Icons step 0.2 tiles to the left from (0.5, 0.5) tiles: icon 0 sits at x 64, icon 4
 			// at x -38.4.
-			fSprite.SetPosition(new Vector2(0.5f + (float)i * -0.2f, 0.5f) * 128f);
+			fSprite.SetPosition(new Vector2(0.5f + i * -0.2f, 0.5f) * Tile.TILE_SIZE);
 			base.AddChild(fSprite);
 			fSprite.scale = 3f;
 			this.mIceIndicators.Add(fSprite);
 			fSprite.sortZ = 2f;
-			Dropper.DropHard(fSprite, 0.7f + (float)this.spawn.spawnedTrucks * 0.3f);
+			Dropper.DropHard(fSprite, 0.7f + this.spawn.spawnedTrucks * 0.3f);
 		}
 		this.SetActiveIceIndicators(0);
 	}
@@ -260,7 +260,7 @@ public class Truck : StateMachineFutile, IIceReporter
 
 	public void Fill()
 	{
-		this.Fill(this.mIceTyoe);
+		this.Fill(this.mIceType);
 	}
 
 	public void TurboAll(float time)
@@ -300,11 +300,10 @@ public class Truck : StateMachineFutile, IIceReporter
 		this.CheckTurbo();
 		// Distance to cover this frame, in units. The loop below spends it across waypoints so
 		// that a fast truck doesn't stop at each corner.
-		float num = Time.deltaTime * Truck.speed * this.currentSpeedMultiplier * 128f;
-		if (num > 0f)
+		float distance = Time.deltaTime * Truck.speed * this.currentSpeedMultiplier * Tile.TILE_SIZE;
+		if (distance > 0f)
 		{
-			bool flag = false;
-			while (!flag)
+			while (true)
 			{
 				if (this.mCurrentTarget == null)
 				{
@@ -316,10 +315,10 @@ public class Truck : StateMachineFutile, IIceReporter
 				}
 				Vector2 globalLeaderPosition = this.globalLeaderPosition;
 				Vector2 globalPos = this.mCurrentTarget.globalPos;
-				float num2 = Vector2.Distance(globalLeaderPosition, globalPos);
-				if (num > num2)
+				float distanceToTarget = Vector2.Distance(globalLeaderPosition, globalPos);
+				if (distance > distanceToTarget)
 				{
-					num -= num2;
+					distance -= distanceToTarget;
 					this.followNode.SetPosition(this.town.GlobalToLocal(this.mCurrentTarget.globalPos));
 					if (this.mCurrentTarget.type == Target.Type.Waypoint)
 					{
@@ -340,8 +339,8 @@ public class Truck : StateMachineFutile, IIceReporter
 				}
 				else
 				{
-					float d = num / num2;
-					this.followNode.SetPosition(this.town.GlobalToLocal(globalLeaderPosition + (globalPos - globalLeaderPosition) * d));
+					float fraction = distance / distanceToTarget;
+					this.followNode.SetPosition(this.town.GlobalToLocal(globalLeaderPosition + (globalPos - globalLeaderPosition) * fraction));
 					break;
 				}
 			}
@@ -358,11 +357,11 @@ public class Truck : StateMachineFutile, IIceReporter
 	{
 		base.FixedUpdate();
 		Vector2 position = this.GetPosition();
-		Vector2 position2 = this.followNode.GetPosition();
-		float num = 4.1f;
+		Vector2 leaderPosition = this.followNode.GetPosition();
+		float smoothing = 4.1f;
 		// Each fixed step closes about a quarter (1/4.1) of the gap to the leader, which smooths
 		// corners. A gap of 41 units shrinks to 31.
-		Vector2 pos = (position * (num - 1f) + position2) / num;
+		Vector2 pos = (position * (smoothing - 1f) + leaderPosition) / smoothing;
 		this.SetPosition(pos);
 	}
 
@@ -480,12 +479,12 @@ public class Truck : StateMachineFutile, IIceReporter
 	{
 		// Filling always loads to full capacity, whatever the type.
 		this.mIceAmount = Truck.capacity;
-		if (this.mIceTyoe != type)
+		if (this.mIceType != type)
 		{
 			this.mTrail.SwitchColor(type);
 			this.truckSprite.SwitchColor(type);
 		}
-		this.mIceTyoe = type;
+		this.mIceType = type;
 		this.SetActiveIceIndicators(this.mIceAmount);
 	}
 
@@ -539,7 +538,7 @@ public class Truck : StateMachineFutile, IIceReporter
 
 	public bool HasIce(Ice.Type type, int amount)
 	{
-		return this.mIceTyoe == type && amount <= this.mIceAmount;
+		return this.mIceType == type && amount <= this.mIceAmount;
 	}
 
 	public int GetIceAmount()
@@ -549,7 +548,7 @@ public class Truck : StateMachineFutile, IIceReporter
 
 	public int GetIceAmount(Ice.Type iceType)
 	{
-		if (this.mIceTyoe == iceType)
+		if (this.mIceType == iceType)
 		{
 			return this.mIceAmount;
 		}
@@ -563,33 +562,33 @@ public class Truck : StateMachineFutile, IIceReporter
 
 	private void SetActiveIceIndicators(int amount)
 	{
-		int num = 0;
-		while (num < amount)
+		int index = 0;
+		while (index < amount)
 		{
-			this.mIceIndicators[num].isVisible = true;
-			if (num >= this.mVisibleIceIndicatorsAmount)
+			this.mIceIndicators[index].isVisible = true;
+			if (index >= this.mVisibleIceIndicatorsAmount)
 			{
-				this.mIceIndicators[num].scale = 0f;
+				this.mIceIndicators[index].scale = 0f;
 				// New icons pop in 0.1 s apart, counted from the first icon that was hidden.
-				this.mIceIndicatorAppearTweenConfig.setDelay((float)(num - this.mVisibleIceIndicatorsAmount) * 0.1f);
-				Go.to(this.mIceIndicators[num], 0.5f, this.mIceIndicatorAppearTweenConfig);
-				this.mIceIndicators[num].isVisible = true;
+				this.mIceIndicatorAppearTweenConfig.setDelay((index - this.mVisibleIceIndicatorsAmount) * 0.1f);
+				Go.to(this.mIceIndicators[index], 0.5f, this.mIceIndicatorAppearTweenConfig);
+				this.mIceIndicators[index].isVisible = true;
 			}
-			num++;
+			index++;
 		}
-		while (num < Truck.capacity)
+		while (index < Truck.capacity)
 		{
-			Go.to(this.mIceIndicators[num], 0.2f, this.mIceIndicatorDisappearTweenConfig);
-			num++;
+			Go.to(this.mIceIndicators[index], 0.2f, this.mIceIndicatorDisappearTweenConfig);
+			index++;
 		}
 		// Icons are re-skinned only when the ice colour has changed since the last call.
-		if (this.mOldIceIndicatorIceType != this.mIceTyoe)
+		if (this.mOldIceIndicatorIceType != this.mIceType)
 		{
 			for (int i = 0; i < this.mIceIndicators.Count; i++)
 			{
-				this.mIceIndicators[i].SetElementByName("gui/small_ice_icon_" + this.mIceTyoe.colorString());
+				this.mIceIndicators[i].SetElementByName("gui/small_ice_icon_" + this.mIceType.colorString());
 			}
-			this.mOldIceIndicatorIceType = this.mIceTyoe;
+			this.mOldIceIndicatorIceType = this.mIceType;
 		}
 		this.mVisibleIceIndicatorsAmount = amount;
 	}

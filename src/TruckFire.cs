@@ -57,20 +57,20 @@ public class TruckFire : FContainer
 		Go.to(this.mBigFlame, 0.1f, tweenConfig);
 		Go.to(this.mBigFlame, 0.13f, tweenConfig2);
 		ICDMain.stageTrail.AddChild(this.mFire);
-		base.ListenForUpdate(new Futile.FutileUpdateDelegate(this.Update));
+		base.ListenForUpdate(this.Update);
 	}
 
 	private void Update()
 	{
-		Vector2 a = this.mFollowNode.GetPosition() - this.mOldFollowPos;
+		Vector2 leaderMove = this.mFollowNode.GetPosition() - this.mOldFollowPos;
 		// Velocity in units per second. A frame with zero deltaTime would divide by zero.
-		Vector2 a2 = a * (1f / Time.deltaTime);
+		Vector2 leaderVelocity = leaderMove * (1f / Time.deltaTime);
 		if (this.mActive)
 		{
 			this.UpdateFire();
 			this.mActiveTimer += Time.deltaTime;
 			// The flame goes out when the leader stops or after activeTime seconds.
-			if (a2.magnitude < 1f || this.mActiveTimer > TruckFire.activeTime)
+			if (leaderVelocity.magnitude < 1f || this.mActiveTimer > TruckFire.activeTime)
 			{
 				ICDMain.stageTrail.RemoveChild(this.mBigFlame);
 				this.mActive = false;
@@ -78,7 +78,7 @@ public class TruckFire : FContainer
 		}
 		else if (this.mPrimed)
 		{
-			if (this.mTruck.currentState.Equals(Truck.TruckState.Moving) && a.magnitude > 1f)
+			if (this.mTruck.currentState.Equals(Truck.TruckState.Moving) && leaderMove.magnitude > 1f)
 			{
 				// Placed off screen until the next UpdateFire call positions it.
 				this.mBigFlame.y = -10000f;
@@ -88,7 +88,7 @@ public class TruckFire : FContainer
 				this.mPrimed = false;
 			}
 		}
-		else if (a.magnitude < 1f && this.mTruck.currentState.Equals(Truck.TruckState.Busy) && this.mTruck.currentTarget != null && this.mTruck.currentTarget.building != null && this.mTruck.currentTarget.building is House)
+		else if (leaderMove.magnitude < 1f && this.mTruck.currentState.Equals(Truck.TruckState.Busy) && this.mTruck.currentTarget != null && this.mTruck.currentTarget.building != null && this.mTruck.currentTarget.building is House)
 		{
 			this.mPrimed = true;
 		}
@@ -99,66 +99,66 @@ public class TruckFire : FContainer
 	private void UpdateFire()
 	{
 		Vector2 position = this.mTruck.GetPosition();
-		Vector2 a = position - this.mOldPos;
+		Vector2 move = position - this.mOldPos;
 		// Jitter under 2 units is treated as standing still.
-		if (a.magnitude < 2f)
+		if (move.magnitude < 2f)
 		{
-			a = Vector2.zero;
+			move = Vector2.zero;
 		}
-		Vector2 a2 = a * (1f / Time.deltaTime);
-		Vector2 b = a.normalized;
-		Vector2 a3 = b * (Truck.speed * this.mTruck.currentSpeedMultiplier * 128f);
-		float num = 0.5f;
-		float num2 = 0f;
-		this.directionSprite.SetPosition(b * 128f);
-		if (a2.magnitude > 1f)
+		Vector2 velocity = move * (1f / Time.deltaTime);
+		Vector2 heading = move.normalized;
+		Vector2 driveVelocity = heading * (Truck.speed * this.mTruck.currentSpeedMultiplier * Tile.TILE_SIZE);
+		float speedFactor = 0.5f;
+		float emission = 0f;
+		this.directionSprite.SetPosition(heading * Tile.TILE_SIZE);
+		if (velocity.magnitude > 1f)
 		{
-			num = 1f;
-			// The number of particles per second; a still truck gets zero, which makes num3
-			// infinite, so no particles are emitted.
-			num2 = (float)TruckFire.fireEmission;
+			speedFactor = 1f;
+			// The number of particles per second; a still truck gets zero, which makes
+			// emitInterval infinite, so no particles are emitted.
+			emission = TruckFire.fireEmission;
 		}
-		this.mOldSpeedFactor = num;
-		Vector2 b2 = Vector2.zero;
-		if (a3.magnitude == 0f)
+		this.mOldSpeedFactor = speedFactor;
+		Vector2 particleVelocity = Vector2.zero;
+		if (driveVelocity.magnitude == 0f)
 		{
 			// When stopped, the sprite's facing is used, so the flame still points backwards.
-			b2 = -this.mTruck.truckSprite.directionVector * 128f;
-			b = this.mTruck.truckSprite.directionVector;
+			particleVelocity = -this.mTruck.truckSprite.directionVector * Tile.TILE_SIZE;
+			heading = this.mTruck.truckSprite.directionVector;
 		}
 		else
 		{
-			b2 = -b * 128f;
+			particleVelocity = -heading * Tile.TILE_SIZE;
 		}
 		this.mParticleTimer += Time.deltaTime;
-		float num3 = 1f / num2;
-		Vector2 b3 = Vector2.zero;
-		float num4 = 0.3f;
+		float emitInterval = 1f / emission;
+		Vector2 flamePos = Vector2.zero;
+		float rearDistance = 0.3f;
 		// A loaded truck sets its flame farther back: half a tile instead of 0.3 tile.
 		if (this.mTruck.GetIceAmount() > 0)
 		{
-			num4 = 0.5f;
+			rearDistance = 0.5f;
 		}
-		b3.x = this.mTruck.GetPosition().x + -b.x * 128f * num4;
-		b3.y = this.mTruck.GetPosition().y + -b.y * 128f * 0.3f;
-		b3.y += Mathf.Abs(b.y) * 128f * 0.15f;
-		Vector2 a4 = new Vector2(b.y, -b.x);
+		flamePos.x = this.mTruck.GetPosition().x + -heading.x * Tile.TILE_SIZE * rearDistance;
+		flamePos.y = this.mTruck.GetPosition().y + -heading.y * Tile.TILE_SIZE * 0.3f;
+		flamePos.y += Mathf.Abs(heading.y) * Tile.TILE_SIZE * 0.15f;
+		Vector2 sideways = new Vector2(heading.y, -heading.x);
 		// Emits enough particles to keep up with the elapsed time, even on long frames.
-		while (this.mParticleTimer > num3)
+		while (this.mParticleTimer > emitInterval)
 		{
-			Vector2 b4 = a4 * UnityEngine.Random.Range(-25.6f, 25.6f);
+			Vector2 spread = sideways * UnityEngine.Random.Range(-25.6f, 25.6f);
 			this.mFireDef.lifetime = 0.5f;
-			this.mFireDef.startRotation = RXUtils.GetAngle(b) + 180f;
+			this.mFireDef.startRotation = RXUtils.GetAngle(heading) + 180f;
 			this.mFireDef.endRotation = this.mFireDef.startRotation;
-			this.mFireDef.speedX = b2.x;
-			this.mFireDef.speedY = b2.y;
-			this.mFireDef.x = b3.x + b4.x;
-			this.mFireDef.y = b3.y + b4.y;
+			this.mFireDef.speedX = particleVelocity.x;
+			this.mFireDef.speedY = particleVelocity.y;
+			this.mFireDef.x = flamePos.x + spread.x;
+			this.mFireDef.y = flamePos.y + spread.y;
 			this.mFire.AddParticle(this.mFireDef);
-			this.mParticleTimer -= num3;
+			this.mParticleTimer -= emitInterval;
 		}
-		this.mBigFlame.x = b3.x;
-		this.mBigFlame.y = b3.y;
-		this.mBigFlame.rotation = RXUtils.GetAngle(b) + 180f;
+		this.mBigFlame.x = flamePos.x;
+		this.mBigFlame.y = flamePos.y;
+		this.mBigFlame.rotation = RXUtils.GetAngle(heading) + 180f;
 	}
 }
