@@ -71,7 +71,7 @@ public class Building : StateMachineFutile
 	{
 		// By default the connected tile is neighbours[2] of the parent tile; a null entry there
 		// makes AttachToBuilding throw.
-		return mParentTile.neighbours[2];
+		return mParentTile.neighbours[Tile.DIRECTION_SOUTH];
 	}
 	
 	public virtual bool WantsTruck(Truck truck){

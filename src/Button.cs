@@ -255,35 +255,35 @@ public class Button : MonoBehaviour
 	{
 		// Texts are written to the parent StoreItem, so this button must sit directly under a
 		// StoreItem.
-		StoreItem item =  transform.parent.GetComponent<StoreItem>();
+		StoreItem storeItem =  transform.parent.GetComponent<StoreItem>();
 		if(iapItem != Purchases.IAPs.None)
 		{
 			IAP iap = Purchases.GetIap(iapItem);
 			if(iap.priceString != null && iap.priceString != "")
 			{
-				item.buyButton.price.text = iap.priceString;
+				storeItem.buyButton.price.text = iap.priceString;
 			}
 			else
 			{
-				item.buyButton.price.text = iap.price.ToString();
+				storeItem.buyButton.price.text = iap.price.ToString();
 			}
-			item.description.text = iap.description;
-			item.name.text = iap.name;
+			storeItem.description.text = iap.description;
+			storeItem.name.text = iap.name;
 		}
-		if(this.item != Purchases.Upgrades.None)
+		if(item != Purchases.Upgrades.None)
 		{
-			Upgrade upgrade = Purchases.GetUpgrade(this.item);
+			Upgrade upgrade = Purchases.GetUpgrade(item);
 			if(upgrade.priceString != "")
 			{
-				item.buyButton.price.text = upgrade.priceString;
+				storeItem.buyButton.price.text = upgrade.priceString;
 			}
 			else
 			{
-				item.buyButton.price.text = upgrade.price.ToString();
+				storeItem.buyButton.price.text = upgrade.price.ToString();
 			}
 			
-			item.description.text = upgrade.description;
-			item.name.text = upgrade.name;
+			storeItem.description.text = upgrade.description;
+			storeItem.name.text = upgrade.name;
 		}
 	}
 	

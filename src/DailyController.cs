@@ -206,7 +206,7 @@ public class DailyController : MonoBehaviour {
 		// The shine rotation loops forever, so its tweens must be killed here or it keeps running.
 		Go.killAllTweensWithTarget(shine);
 		
-		Go.to(GetComponent<UIAnchor>(), 0.3f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0,0f + 0)).setEaseType(EaseType.CircOut).setDelay(0.2f).onComplete(c => { menu.CancelPopups(); }));
+		Go.to(GetComponent<UIAnchor>(), 0.3f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0,0)).setEaseType(EaseType.CircOut).setDelay(0.2f).onComplete(c => { menu.CancelPopups(); }));
 	}
 	
 	void cancelPopup()

@@ -125,10 +125,10 @@ public class FacebookInterfaceGame : MonoBehaviour
 		// The capture is kept, so later shares in this scene reuse the first screenshot.
 		if (!screenshotTex)
 		{
-			UIRoot mRoot = NGUITools.FindInParents<UIRoot>(screenshotPopupGO);
+			UIRoot root = NGUITools.FindInParents<UIRoot>(screenshotPopupGO);
 			// Converts NGUI virtual pixels to screen pixels; with activeHeight 1536 on a 768-pixel
 			// screen the ratio is 2, so 650x850 becomes 325x425.
-			float nguiRatio = (float)mRoot.activeHeight / (float)Screen.height;
+			float nguiRatio = (float)root.activeHeight / (float)Screen.height;
 			
 			int width = (int)Mathf.Round( 650 / nguiRatio );
 			int height = (int)Mathf.Round( 850 / nguiRatio );
@@ -270,7 +270,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 	#region Helper Functions
 
 	//change between loggedin & loggedout button
-	private void setButtonStatus(bool status) 
+	private void setButtonStatus(bool loggedIn) 
 	{
 		// Scenes without login buttons leave these fields empty; the logout button is then assumed
 		// missing as well.
@@ -279,8 +279,8 @@ public class FacebookInterfaceGame : MonoBehaviour
 			return;
 		}
 		
-		fbLoginButton.active = !status;
-		fbLogoutButton.active = status;
+		fbLoginButton.active = !loggedIn;
+		fbLogoutButton.active = loggedIn;
 	}
 	
 	//do a popup

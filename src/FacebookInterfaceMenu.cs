@@ -120,15 +120,15 @@ public class FacebookInterfaceMenu : MonoBehaviour
 	}	
 	
 	//change between loggedin & loggedout button
-	private void setButtonStatus(bool status) 
+	private void setButtonStatus(bool loggedIn) 
 	{
 		if (!fbLoginButton) 
 		{
 			return;
 		}
 		
-		fbLoginButton.active = !status;
-		fbLogoutButton.active = status;
+		fbLoginButton.active = !loggedIn;
+		fbLogoutButton.active = loggedIn;
 	}
 	
 	//do a popup
@@ -203,7 +203,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 			SimpleJSON.JSONNode jsonObject  = SimpleJSON.JSON.Parse(result.Text);
 			
 			// Zero entries gives a zero-length list, and the modulo below never runs.
-			int full_count = (int)jsonObject["data"].Count;
+			int full_count = jsonObject["data"].Count;
 			
 			if (spawnedEntrees != null)
 			{

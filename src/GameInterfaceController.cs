@@ -460,10 +460,10 @@ public class GameInterfaceController : StateMachineBehaviourGUI
 		// Rounds the slot count up to a multiple of 10. For example, a score of 237 plus a bonus
 		// of 40 is 277, giving 27 slots, which rounds up to 30.
 		int minimumScoreForSlotCalculation = mTown.score + scoreBonus;
-		int corrisponsingSlots = minimumScoreForSlotCalculation / 10;
+		int correspondingSlots = minimumScoreForSlotCalculation / 10;
 
-		corrisponsingSlots = (int) Math.Ceiling((double)(corrisponsingSlots)/10) * 10;
-		finishedGameEndSlotsController.SetSlots(corrisponsingSlots);
+		correspondingSlots = (int) Math.Ceiling((double)(correspondingSlots)/10) * 10;
+		finishedGameEndSlotsController.SetSlots(correspondingSlots);
 
 		Piwik.LogWindow("game/finish/" + World.city.environment.environmentString() + "-" + World.city.index + "/" + World.level,
 		                new Piwik.CustomVariable(1, mTown.score.ToString() ),

@@ -183,7 +183,7 @@ public const float WISH_REPEAT_BLINK_TIME = 5.0f;
 		
 		nommer = new Nommer(this);
 		// The nommer sits 102.4 units (128 * 0.8) above the house.
-		nommer.SetPosition(GetPosition() + Vector2.up * 128.0f * 0.8f);
+		nommer.SetPosition(GetPosition() + Vector2.up * Tile.TILE_SIZE * 0.8f);
 		nommer.sortZ = -GetPosition().y;
 		
 		mLeftBalloons = new FSprite("party_balloons");

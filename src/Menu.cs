@@ -154,8 +154,8 @@ public class Menu : MonoBehaviour {
 		dailyGiftGO.GetComponent<DailyController>().Play();
 	}
 	
-	public void ShowDailyGift(bool b) {
-		dailyGiftGO.GetComponent<DailyController>().Init(b);
+	public void ShowDailyGift(bool yesterday) {
+		dailyGiftGO.GetComponent<DailyController>().Init(yesterday);
 		// Moves the debug panel off screen so it does not cover the gift.
 		Go.to(DebugPanelGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0.0f, 1.0f)).setEaseType(EaseType.BackOut));
 		

@@ -16,7 +16,7 @@ public class Nommer : FContainer
 	/// </summary>
 	private FAtlasElement[] mElements = new FAtlasElement[6];
 
-	public Nommer(House h)
+	public Nommer(House house)
 	{
 		mPool = new ObjectPool<NomHolder>();
 		mPool.Preload(2);

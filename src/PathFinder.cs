@@ -165,7 +165,7 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 		if (this.tileIndex < MAX_PATH_TILES - 1 && (this.tileIndex == 0 || tileHit != this.mTiles[this.tileIndex - 1]) && this.tileIndex > 0 && this.mTiles[this.tileIndex - 1].IsDirectlyConnectedTo(tileHit) && tileHit.IsDrivableFrom(this.mTiles[this.tileIndex - 1]))
 		{
 			// A depot may be entered only from its neighbours[2] tile, and left only back to it.
-			if (tileHit.building != null && tileHit.building.GetType() == typeof(Depot) && this.mTiles[this.tileIndex - 1] != tileHit.neighbours[2])
+			if (tileHit.building != null && tileHit.building.GetType() == typeof(Depot) && this.mTiles[this.tileIndex - 1] != tileHit.neighbours[Tile.DIRECTION_SOUTH])
 			{
 				Debug.Log("must go up into a depot");
 				return;
@@ -173,7 +173,7 @@ public class PathFinder : FContainer, FCapturedTouchableInterface, FSingleToucha
 			if (this.mTiles[this.tileIndex - 1].building != null && this.mTiles[this.tileIndex - 1].building.GetType() == typeof(Depot))
 			{
 				Debug.Log("went from a building: " + this.mTiles[this.tileIndex - 1].building.GetType());
-				if (tileHit != this.mTiles[this.tileIndex - 1].neighbours[2])
+				if (tileHit != this.mTiles[this.tileIndex - 1].neighbours[Tile.DIRECTION_SOUTH])
 				{
 					Debug.Log("must go down from a depot");
 					return;

@@ -205,7 +205,6 @@ public static class Purchases
 	private static IAP[] mIAPs;
 	
 
-	#region DONE
 	/// <summary>
 	/// Builds the catalogue and reads saved cities and the saved skin. It runs once per mInit
 	/// cycle. Stats and ranks always restart from the defaults below, while money, cities and the
@@ -437,7 +436,6 @@ public static class Purchases
 			CalcMaxRanks();
 		}
 	}
-	#endregion
 	private static bool mInit = false;
 	
 	/// <summary>
@@ -555,7 +553,7 @@ public static class Purchases
 	
 	public static int GetNumberOfAvailableUpgrades()
 	{
-		int num = 0;
+		int availableCount = 0;
 		// Starts at 1 to skip Stat.None, which holds the skin and special counts. The result is
 		// the number of stats with at least one unlocked level not yet bought, not the number of
 		// levels.
@@ -563,10 +561,10 @@ public static class Purchases
 		{
 			if (mMaxRanks[i] > mRanks[i])
 			{
-				num++;
+				availableCount++;
 			}
 		}
-		return num;
+		return availableCount;
 	}
     
     private static int skinIndex = 0;

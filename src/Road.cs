@@ -137,7 +137,7 @@ public class Road : Drivable {
 			extraSpriteName = "turbo";
 			// A plain turbo road is forced to face direction 2, so its arrow sprite points the
 			// same way every time.
-			direction = 2;
+			direction = Tile.DIRECTION_SOUTH;
 		}
 		
 		if (extraSpriteName != "") {

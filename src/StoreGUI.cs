@@ -43,7 +43,7 @@ public class StoreGUI : MonoBehaviour {
 	/// </summary>
 	private Dictionary<Purchases.SlotType, UIGrid> grids = new Dictionary<Purchases.SlotType, UIGrid>();
 	private int mCurrentTabIndex;
-	private bool mStoreItemWithsSet;
+	private bool mStoreItemWidthsSet;
 
 	public IAPStore store;
 
@@ -247,7 +247,7 @@ public class StoreGUI : MonoBehaviour {
 	/// </summary>
 	public void ReadyStore()
 	{
-		if (!mStoreItemWithsSet)
+		if (!mStoreItemWidthsSet)
 			setStoreItemWidths();
 	
 		foreach (Button button in buyButtons)
@@ -263,7 +263,7 @@ public class StoreGUI : MonoBehaviour {
 	/// </summary>
 	private void setStoreItemWidths()
 	{
-	    mStoreItemWithsSet = true;
+	    mStoreItemWidthsSet = true;
 	
 		foreach(GameObject go in GameObject.FindGameObjectsWithTag("StoreButton"))
 		{

@@ -10,17 +10,17 @@ public class Teleporter : Building
 	private FSprite sprite;
 	private FSprite sphere;
 	private List<FSprite> bubbles;
-	private TweenConfig mSpehereYTC;
-	private TweenConfig mSpehereATC;
+	private TweenConfig mSphereYTC;
+	private TweenConfig mSphereATC;
 	
-	private TweenConfig mSpehereBYTC;
+	private TweenConfig mBubbleYTC;
 	
-	private TweenConfig mSpehereEngulfTC;
-	private TweenConfig mSpehereEngulfYTC;
+	private TweenConfig mSphereEngulfTC;
+	private TweenConfig mSphereEngulfYTC;
 	
-	private TweenConfig mSpehereSendTC;
-	private TweenConfig mSpehereSend2TC;
-	private TweenConfig mSpehereSend3TC;
+	private TweenConfig mSphereSendTC;
+	private TweenConfig mSphereSend2TC;
+	private TweenConfig mSphereSend3TC;
 	
 	private List<Tween> mTweens;
 	
@@ -54,7 +54,7 @@ public class Teleporter : Building
 		// direction.
 		parent.drivable.Init();
 		
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<Tile.DIRECTIONS; i++) {
 			if (parent.neighbours[i] != null && parent.neighbours[i].drivable != null) {
 				parent.neighbours[i].drivable.Init();
 			}
@@ -71,23 +71,23 @@ public class Teleporter : Building
 		sphere.y += 92;
 		sphere.sortZ = -GetPosition().y + 92;
 		
-		mSpehereYTC = new TweenConfig().floatProp("y",sphere.y + 16f).
+		mSphereYTC = new TweenConfig().floatProp("y",sphere.y + 16f).
 			setIterations(-1, LoopType.PingPong);
 		
-		mSpehereATC = new TweenConfig().floatProp("alpha",0.5f).
+		mSphereATC = new TweenConfig().floatProp("alpha",0.5f).
 			setIterations(-1, LoopType.PingPong);
 		
-		mSpehereEngulfTC = new TweenConfig().floatProp("scale",1f).floatProp("alpha",1).floatProp("y",GetPosition().y+16f).setEaseType(EaseType.ExpoOut);
+		mSphereEngulfTC = new TweenConfig().floatProp("scale",1f).floatProp("alpha",1).floatProp("y",GetPosition().y+16f).setEaseType(EaseType.ExpoOut);
 		
-		mSpehereSendTC = new TweenConfig().floatProp("alpha",0).floatProp("scale",1.5f);
+		mSphereSendTC = new TweenConfig().floatProp("alpha",0).floatProp("scale",1.5f);
 		
-		mSpehereSend2TC = new TweenConfig().floatProp("scale",0.3f);
+		mSphereSend2TC = new TweenConfig().floatProp("scale",0.3f);
 		
-		mSpehereSend3TC = new TweenConfig().floatProp("alpha",0.7f).floatProp("y",GetPosition().y + 92).setEaseType(EaseType.ExpoIn);
+		mSphereSend3TC = new TweenConfig().floatProp("alpha",0.7f).floatProp("y",GetPosition().y + 92).setEaseType(EaseType.ExpoIn);
 		
 		// Bubbles restart from their start position and rise to 160 above the tile, looping
 		// forever.
-		mSpehereBYTC = new TweenConfig().floatProp("y",GetPosition().y+160).setIterations(-1, LoopType.RestartFromBeginning);
+		mBubbleYTC = new TweenConfig().floatProp("y",GetPosition().y+160).setIterations(-1, LoopType.RestartFromBeginning);
 		
 		mTweens = new List<Tween>();
 		
@@ -103,7 +103,7 @@ public class Teleporter : Building
 			bubbles[i].y+=64;
 			bubbleHolder.AddChild(bubbles[i]);
 			
-			mBubbleTweens.Add(Go.to(bubbles[i],UnityEngine.Random.Range(0.8f,1.4f),mSpehereBYTC));
+			mBubbleTweens.Add(Go.to(bubbles[i],UnityEngine.Random.Range(0.8f,1.4f),mBubbleYTC));
 		}
 		parentTile.town.AddChild(bubbleHolder);
 		ICDMain.stageRoad.AddChild(sprite);
@@ -121,8 +121,8 @@ public class Teleporter : Building
 	}
 	
 	private void DropComplete(AbstractTween tween) {
-		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1.2f,1.7f), mSpehereYTC));
-		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1f,2f), mSpehereATC));
+		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1.2f,1.7f), mSphereYTC));
+		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1f,2f), mSphereATC));
 	}
 	
 	protected override void AttachToBuilding ()
@@ -219,7 +219,7 @@ public class Teleporter : Building
 		
 		// The engulf is delayed so it finishes when the sender's busy phase ends; with 0.1s
 		// duration the delay is 0.
-		Go.to(sphere,0.3f,mSpehereEngulfTC.setDelay(Mathf.Max(0,GetBusyDuration()-0.3f)));
+		Go.to(sphere,0.3f,mSphereEngulfTC.setDelay(Mathf.Max(0,GetBusyDuration()-0.3f)));
 	}
 	
 	protected override void Busy_EnterState ()
@@ -243,14 +243,14 @@ public class Teleporter : Building
 		
 		// setDelay changes the shared config that PrepareForTruck also sets, so each call sets the
 		// delay it needs.
-		Go.to(sphere,0.3f,mSpehereEngulfTC.setDelay(0));
+		Go.to(sphere,0.3f,mSphereEngulfTC.setDelay(0));
 	}
 	
-	public void RecieveTruck() {
+	public void ReceiveTruck() {
 		TweenChain tweenChain = new TweenChain();
-		tweenChain.append(new Tween(sphere, 0.4f, mSpehereSendTC));
-		tweenChain.append(new Tween(sphere, 0.01f, mSpehereSend2TC));
-		tweenChain.append(new Tween(sphere, 0.4f, mSpehereSend3TC));
+		tweenChain.append(new Tween(sphere, 0.4f, mSphereSendTC));
+		tweenChain.append(new Tween(sphere, 0.01f, mSphereSend2TC));
+		tweenChain.append(new Tween(sphere, 0.4f, mSphereSend3TC));
 		tweenChain.setOnCompleteHandler(delegate(AbstractTween c) {
 			restartIdleAnim();
 		});
@@ -260,7 +260,7 @@ public class Teleporter : Building
 	protected override void Busy_ExitState ()
 	{
 		if (otherTP != null) {
-			otherTP.RecieveTruck();
+			otherTP.ReceiveTruck();
 		}
 		
 		// Set before Teleport so the receiving teleporter refuses to send the truck straight back.
@@ -268,9 +268,9 @@ public class Teleporter : Building
 		mTruck.Teleport(otherTP.parentTile);
 		
 		TweenChain tweenChain = new TweenChain();
-		tweenChain.append(new Tween(sphere, 0.4f, mSpehereSendTC));
-		tweenChain.append(new Tween(sphere, 0.01f, mSpehereSend2TC));
-		tweenChain.append(new Tween(sphere, 0.4f, mSpehereSend3TC));
+		tweenChain.append(new Tween(sphere, 0.4f, mSphereSendTC));
+		tweenChain.append(new Tween(sphere, 0.01f, mSphereSend2TC));
+		tweenChain.append(new Tween(sphere, 0.4f, mSphereSend3TC));
 		tweenChain.setOnCompleteHandler(delegate(AbstractTween c) {
 			restartIdleAnim();
 		});
@@ -296,8 +296,8 @@ public class Teleporter : Building
 		// A new list because the old tweens were destroyed when the busy phase started.
 		mTweens = new List<Tween>();
 		
-		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1.2f,1.7f), mSpehereYTC));
-		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1f,2f), mSpehereATC));
+		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1.2f,1.7f), mSphereYTC));
+		mTweens.Add(Go.to(sphere,UnityEngine.Random.Range(1f,2f), mSphereATC));
 	}
 	
 	private bool OtherTPAccepts() {

@@ -183,8 +183,8 @@ public class Tile : FContainer
 	}
 	
 	public bool HasVisibleRoad(int ourDirectionForThem) {
-		int theirDirectionForUs = (ourDirectionForThem + 2) % Tile.DIRECTIONS;
+		int theirDirectionForUs = (ourDirectionForThem + DIRECTION_ONE_EIGHTY) % DIRECTIONS;
 		// A hidden drivable still counts as a road when seen from the tile below it.
-		return (drivable != null && (drivable.visible || theirDirectionForUs == 2));
+		return (drivable != null && (drivable.visible || theirDirectionForUs == DIRECTION_SOUTH));
 	}
 }

@@ -190,14 +190,14 @@ public class Town: FContainer
 
 		// Money chests to spawn: 2 plus half of each truck's load, integer halves; trucks holding
 		// 3 and 5 give 2 + 1 + 2 = 5.
-		int iceMin = 2;
+		int chestCount = 2;
 
 		for (int i = 0; i < mSpawn.trucks.Length; i++)
 		{
-			iceMin += mSpawn.trucks[i].GetIceAmount() / 2;
+			chestCount += mSpawn.trucks[i].GetIceAmount() / 2;
 		}
 
-		SpawnMoneyPickups(iceMin);
+		SpawnMoneyPickups(chestCount);
 
 		// Multiplies the shared static speed, so every truck speeds up, and calling this twice
 		// compounds it.
@@ -320,9 +320,8 @@ public class Town: FContainer
 		// Freeze strength adds straight onto the melt duration, so 80 with strength 5 gives 85
 		// energy.
 		iceHeap.SetEnergy(meltDuration + freezeStrength);
-		// Uses the value of GID_FLUFF_URBAN_2 (50) as the base, so strength 5 gives a minimum
-		// temperature of 55.
-		MeltIndicator.minTemp = GID_FLUFF_URBAN_2 + (int) freezeStrength;
+		// The base is 50, so strength 5 gives a minimum temperature of 55.
+		MeltIndicator.minTemp = 50 + (int) freezeStrength;
 		Depot.truckLoadDuration = truckLoadDuration;
 		Payment.coinsPerIce = iceQuality;
 		Depot.iceTypeSwitchDuration = iceTypeSwitchDuration;
@@ -484,22 +483,22 @@ public class Town: FContainer
 					// last checked (left) wins.
 					if ((perm[x,y] & PERMANENT_ONE_WAY_UP) == PERMANENT_ONE_WAY_UP)
 					{
-						direction = 0;
+						direction = Tile.DIRECTION_NORTH;
 						gid = Town.GID_ROAD;
 					}
 					if ((perm[x,y] & PERMANENT_ONE_WAY_RIGHT) == PERMANENT_ONE_WAY_RIGHT)
 					{
-						direction = 1;
+						direction = Tile.DIRECTION_EAST;
 						gid = Town.GID_ROAD;
 					}
 					if ((perm[x,y] & PERMANENT_ONE_WAY_DOWN) == PERMANENT_ONE_WAY_DOWN)
 					{
-						direction = 2;
+						direction = Tile.DIRECTION_SOUTH;
 						gid = Town.GID_ROAD;
 					}
 					if ((perm[x,y] & PERMANENT_ONE_WAY_LEFT) == PERMANENT_ONE_WAY_LEFT)
 					{
-						direction = 3;
+						direction = Tile.DIRECTION_WEST;
 						gid = Town.GID_ROAD;
 					}
 					if ((perm[x,y] & PERMANENT_TURBO) == PERMANENT_TURBO)
@@ -581,7 +580,7 @@ public class Town: FContainer
 					
 					// Buildings need a road directly below them; on the bottom row neighbours[2]
 					// is null and this throws.
-					if (t.drivable == null && t.neighbours[2].drivable != null && 
+					if (t.drivable == null && t.neighbours[Tile.DIRECTION_SOUTH].drivable != null && 
 						(perm[x,y] & Town.PERMANENT_TELEPORTER) != Town.PERMANENT_TELEPORTER)
 					{
 						House newHouse = new House(t, gid);
@@ -594,7 +593,7 @@ public class Town: FContainer
 				case GID_DEPOT1:
 				case GID_DEPOT2:
 					
-					if (t.drivable == null && t.neighbours[2].drivable != null && 
+					if (t.drivable == null && t.neighbours[Tile.DIRECTION_SOUTH].drivable != null && 
 						(perm[x,y] & Town.PERMANENT_TELEPORTER) != Town.PERMANENT_TELEPORTER)
 					{	
 						Ice.Type depotType = Ice.Type.Green;
@@ -655,7 +654,7 @@ public class Town: FContainer
 	public int[,] CheckPermanents(string spawnJson)
 	{
 		
-		int[,] gids = new int[townWidth, townHeight];
+		int[,] permanents = new int[townWidth, townHeight];
 		//ParseJSON
 		JSONNode spawn = JSON.Parse(spawnJson);
 		levelLength = int.Parse(spawn["length"]);
@@ -667,7 +666,7 @@ public class Town: FContainer
 			{
 				// Assigns instead of OR-ing, so a permanent block wipes flags that earlier events
 				// set on that tile.
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] = PERMANENT_BLOCK;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] = PERMANENT_BLOCK;
 			}
 			
 			//oneWay
@@ -675,47 +674,47 @@ public class Town: FContainer
 			{
 				switch((string)evt["direction"]){
 				case "up":
-					gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_UP;
+					permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_UP;
 					break;
 				case "right":
-					gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_RIGHT;
+					permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_RIGHT;
 					break;
 				case "down":
-					gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_DOWN;
+					permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_DOWN;
 					break;
 				case "left":
-					gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_LEFT;
+					permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ONE_WAY_LEFT;
 					break;
 				}
 			}
 			//turboRoad
 			if (evt["type"] == "turboRoad")
 			{
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_TURBO;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_TURBO;
 			}
 			//teleporter
 			if (evt["type"] == "teleporter")
 			{
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_TELEPORTER;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_TELEPORTER;
 			}
 			//spawnPoint
 			if (evt["type"] == "spawnPoint")
 			{
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_SPAWN_POINT;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_SPAWN_POINT;
 			}
 			//road
 			if (evt["type"] == "road")
 			{
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ROAD;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= PERMANENT_ROAD;
 			}
 			//depot
 			if (evt["type"] == "depot")
 			{
 				// iceType 0 gives depot 1 and any other value gives depot 2.
-				gids[int.Parse(evt["x"]), int.Parse(evt["y"])] |= (int.Parse(evt["iceType"]) == 0) ? PERMANENT_DEPOT_1 : PERMANENT_DEPOT_2;
+				permanents[int.Parse(evt["x"]), int.Parse(evt["y"])] |= (int.Parse(evt["iceType"]) == 0) ? PERMANENT_DEPOT_1 : PERMANENT_DEPOT_2;
 			}
 		}
-		return gids;
+		return permanents;
 	}
 	
 	/// <summary>
