@@ -113,7 +113,7 @@ public class DailyController : MonoBehaviour {
 	
 	public void Play () {
 		Go.to(giftSprite, 10f, new TweenConfig().shake(new Vector3(0.002f,0.002f,0f), ShakeType.Position,4));
-		Go.to(giftSprite, 10f, new TweenConfig().shake(new Vector3(0,0,1.5f), ShakeType.Rotation,5));
+		Go.to(giftSprite, 10f, new TweenConfig().shake(new Vector3(0,0,1.5f), ShakeType.Eulers,5));
 		Go.to(giftWhiteSprite.GetComponent<UISprite>(), 0.1f, new TweenConfig().floatProp("alpha",0f));
 	}
 	

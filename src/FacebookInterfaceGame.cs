@@ -166,7 +166,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 		}
 		
 		// Slides the popup anchor from its hidden offset (0,1) to on-screen (0,0).
-		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 		status = "idle";
 		StopCoroutine("TakeScreenshot");
 	}
@@ -181,7 +181,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 		// Reuses the cancel path to hide the popup and overlay while the upload runs.
 		CancelScreenshot();
 		
-		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 		screenshotUI.active = false;
 		mainUI.active = true;
 		finalScreenGO.active = true;
@@ -241,7 +241,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 	public void CancelScreenshot() 
 	{
 	
-		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(screenshotPopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 		ToggleOverlay(false);
 		screenshotUI.active = false;
 		mainUI.active = true;
@@ -288,7 +288,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 	{
 		ToggleOverlay(true);
 		popupGO.transform.Find("Label").GetComponent<UILabel>().text = message;
-		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 	}
 	
 	//confirm popup
@@ -299,19 +299,19 @@ public class FacebookInterfaceGame : MonoBehaviour
 		{
 			// The flow restarts only when the hide tween completes, so the popup is gone before
 			// anything new is shown.
-			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack).onComplete(c => {
+			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut).onComplete(c => {
 				PostToFacebook(facebookPostSignal);
 			}));
 		}
 		else if (status == "Invite Friends")
 		{
-			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack).onComplete(c => {
+			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut).onComplete(c => {
 				InviteUI(facebookInviteSignal);
 			}));
 		}
 		else
 		{
-			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+			Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 			ToggleOverlay(false);
 		}
 	}
@@ -339,7 +339,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 	//confirm facebook invite
 	public void ConfirmInvitePopup(int amount)
 	{
-		Go.to(invitePopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(invitePopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 		ToggleOverlay(false);
 	}
 
@@ -367,7 +367,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 					invitePopupGO.transform.Find("Label2").GetComponent<UILabel>().text = "And thus earned " + (amount*250) + " coins!";
 					// The button hands this amount to ConfirmInvitePopup, which ignores it.
 					invitePopupGO.transform.GetComponentInChildren<UIButtonMessageArg>().arg = amount * 250;
-					Go.to(invitePopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+					Go.to(invitePopupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 				}
 			}
 		}
@@ -400,7 +400,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 		if (state)
 		{
 			Go.to(overlayGO.GetComponent<UISprite>(), 0.3f, new TweenConfig().floatProp("alpha", 0.5f));
-			Go.to(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+			Go.to(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 		}
 		else
 		{
@@ -408,7 +408,7 @@ public class FacebookInterfaceGame : MonoBehaviour
 			// input only once it is invisible.
 			TweenChain chain = new TweenChain();
 			chain.append(new Tween(overlayGO.GetComponent<UISprite>(), 0.3f, new TweenConfig().floatProp("alpha", 0f)));
-			chain.append(new Tween(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1.5f)).setEaseType(EaseType.EaseOutBack)));
+			chain.append(new Tween(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1.5f)).setEaseType(EaseType.BackOut)));
 			chain.play();
 		}
 	}

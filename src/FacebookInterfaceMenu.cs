@@ -67,7 +67,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 			PlayerPrefs.SetInt("Firstrun", 1);
 			ToggleOverlay(true);
 			status = "firstLogin";
-			Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+			Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 		}
 		
 	}
@@ -94,7 +94,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 			{
 				if(status == "firstLogin")
 				{
-					Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+					Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 				}
 				PopUp("You have logged in successfully!");
 				setButtonStatus(true);
@@ -136,13 +136,13 @@ public class FacebookInterfaceMenu : MonoBehaviour
 	{
 		ToggleOverlay(true);
 		popupGO.transform.Find("Label").GetComponent<UILabel>().text = message;
-		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 	}
 	
 	//confirm popup
 	public void ConfirmPopup()
 	{
-		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(popupGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 		
 		if (status == "firstLogin")
 		{
@@ -163,7 +163,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 	public void CancelLoginInvite ()
 	{
 		status = "idle";
-		Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(firstLoginGO.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 		ToggleOverlay(false);
 	}
 	
@@ -182,7 +182,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 			highscoreLoginButton.SetActive(true);
 		}
 		
-		Go.to(highscorePanel.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(highscorePanel.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 	}
 	
 	// Init
@@ -303,7 +303,7 @@ public class FacebookInterfaceMenu : MonoBehaviour
 		// Ends the highscore flow, so a later login's popup no longer loads the scores.
 		status = "idle";
 		ToggleOverlay(false);
-		Go.to(highscorePanel.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.EaseOutBack));
+		Go.to(highscorePanel.GetComponent<UIAnchor>(), 0.2f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1f)).setEaseType(EaseType.BackOut));
 	}
 	
 	//toggle the overlay of the whole thang
@@ -312,13 +312,13 @@ public class FacebookInterfaceMenu : MonoBehaviour
 		if (state)
 		{
 			Go.to(overlayGO.GetComponent<UISprite>(), 0.3f, new TweenConfig().floatProp("alpha", 0.5f));
-			Go.to(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.EaseOutBack));
+			Go.to(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  0f)).setEaseType(EaseType.BackOut));
 		}
 		else
 		{
 			TweenChain chain = new TweenChain();
 			chain.append(new Tween(overlayGO.GetComponent<UISprite>(), 0.3f, new TweenConfig().floatProp("alpha", 0f)));
-			chain.append(new Tween(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1.5f)).setEaseType(EaseType.EaseOutBack)));
+			chain.append(new Tween(overlayGO.GetComponent<UIAnchor>(), 0.01f, new TweenConfig().vector2Prop("tweenableRelativeOffset", new Vector2(0f,  1.5f)).setEaseType(EaseType.BackOut)));
 			chain.play();
 		}
 	}

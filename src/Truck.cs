@@ -181,7 +181,7 @@ public class Truck : StateMachineFutile, IIceReporter
 		base.SetPosition(positionTile.GetPosition());
 		this.mTiles = new Queue<Tile>();
 		this.mIceIndicators = new List<FSprite>();
-		this.mIceIndicatorAppearTweenConfig = new TweenConfig().floatProp("scale", 1.5f, false).setEaseType(EaseType.TurnBackInverse);
+		this.mIceIndicatorAppearTweenConfig = new TweenConfig().floatProp("scale", 1.5f, false).setEaseType(EaseType.BackOut);
 		this.mIceIndicatorDisappearTweenConfig = new TweenConfig().floatProp("scale", 0f, false).setEaseType(EaseType.ExpoOut);
 		this.truckSprite = new TruckSprite(this, this.followNode);
 		this.pathFinder = new PathFinder(this);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>EaseOutBack and TurnBackInverse are this game's names for BackOut.</summary>
 public enum EaseType
 {
 	Linear,
@@ -19,8 +18,6 @@ public enum EaseType
 	ExpoOut,
 	CircOut,
 	BackOut,
-	EaseOutBack,
-	TurnBackInverse,
 	ElasticOut,
 	BounceIn
 }
@@ -133,9 +130,7 @@ public class Tween : AbstractTween
 			case EaseType.ExpoIn: return t <= 0f ? 0f : (float)Math.Pow(2.0, 10.0 * (t - 1.0));
 			case EaseType.ExpoOut: return t >= 1f ? 1f : (float)(1.0 - Math.Pow(2.0, -10.0 * t));
 			case EaseType.CircOut: return (float)Math.Sqrt(1.0 - u * u);
-			case EaseType.BackOut:
-			case EaseType.EaseOutBack:
-			case EaseType.TurnBackInverse: return (float)(1.0 - u * u * (2.70158 * u - 1.70158));
+			case EaseType.BackOut: return (float)(1.0 - u * u * (2.70158 * u - 1.70158));
 			case EaseType.ElasticOut: return t <= 0f || t >= 1f ? t : (float)(Math.Pow(2.0, -10.0 * t) * Math.Sin((t - 0.075) * 2.0 * Math.PI / 0.3) + 1.0);
 			case EaseType.BounceIn: return 1f - BounceOut(1f - t);
 			default: return t;

@@ -6,9 +6,7 @@ using UnityEngine;
 public enum ShakeType
 {
 	Position,
-	Eulers,
-	/// <summary>The same as Eulers.</summary>
-	Rotation
+	Eulers
 }
 
 public class TweenProperty
