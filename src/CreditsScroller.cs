@@ -38,8 +38,8 @@ public class CreditsScroller : MonoBehaviour {
 			
 			// The scroll wraps back to the start once it passes the clip height plus the contents
 			// height.
-			float minY = panel.clipRange.w + contentsCollider.size.y;
-			if (mTransform.localPosition.y > minY) {
+			float maxY = panel.clipRange.w + contentsCollider.size.y;
+			if (mTransform.localPosition.y > maxY) {
 				draggablePanel.ResetPosition();
 			}
 		}

@@ -31,15 +31,13 @@ public class NGUIPickupHolder: MonoBehaviour
 
 	public bool AddPickup(HoldablePickup p, Vector2 screenPos)
 	{
-		Camera cam = NGUITools.FindCameraForLayer(gameObject.layer);
-
 		// Fills the first free slot, left to right.
 		for (int i = 0; i < pickups.Length; i++)
 		{
 			if (pickups[i] == null)
 			{
 				pickups[i] = p;
-				Vector3 pos = mCamera.ScreenToWorldPoint((Vector3)screenPos);
+				Vector3 pos = mCamera.ScreenToWorldPoint(screenPos);
 				slots[i].SetPickup(p, pos);
 				return true;
 			}

@@ -19,15 +19,15 @@ public class PickupHolder : FContainer, FCapturedTouchableInterface, FSingleTouc
 		pickups = new HoldablePickup[numSlots];
 		
 		for (int i = 0; i < numSlots; i++) {
-			FSprite pickup = new FSprite("pickup/slot");
-			pickup.scale = 1.5f;
-			pickup.x = SIZE * i + PADDINGX;
-			pickup.y = PADDINGY;
-			pickup.anchorX = 0;
-			pickup.anchorY = 0;
+			FSprite background = new FSprite("pickup/slot");
+			background.scale = 1.5f;
+			background.x = SIZE * i + PADDINGX;
+			background.y = PADDINGY;
+			background.anchorX = 0;
+			background.anchorY = 0;
 			
-			backgrounds[i] = pickup;
-			AddChild(pickup);
+			backgrounds[i] = background;
+			AddChild(background);
 		}
 		
 		Futile.touchManager.AddSingleTouchTarget(this);

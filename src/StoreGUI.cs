@@ -195,7 +195,6 @@ public class StoreGUI : MonoBehaviour {
 		clipTemp.z = sWidth - 40;
 		storeScrollpanelGO.GetComponent<UIPanel>().clipRange = clipTemp;
 		
-		int numberOfTabs = storeGridGO.transform.childCount;
 		foreach (Transform t in storeGridGO.transform) 
 		{
 			// Slots start at 1, so slot 1 sits at x 0 and slot 3 at 2 * sWidth. SwitchTabs scrolls
@@ -270,7 +269,6 @@ public class StoreGUI : MonoBehaviour {
 			if(!go) continue;
 			StoreItem storeItem = go.GetComponent<StoreItem>();
 			float storeWidth = storeItem.background.transform.localScale.x;
-			float storeHeight = storeItem.background.transform.localScale.y;
 			
 			if (storeItem.buyButton.GetComponent<Button>().slot == Purchases.SlotType.Skins)
 			{

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 26: the Game scene, reached from the menu as a player does, played through the host's commands and
+/// The Game scene, reached from the menu as a player does, played through the host's commands and
 /// read back from the game (the town, its trucks and buildings, the game interface, Purchases and CityInfo).
 /// </summary>
 public class GameJobTests

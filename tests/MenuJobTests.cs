@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 11: the persistent objects (loading screen, music) and the Menu scene, each played through the host's
-/// commands and read back from the game.
+/// The persistent objects (loading screen, music) and the Menu scene, each played through the host's commands and
+/// read back from the game.
 /// </summary>
 public class MenuJobTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the menu jobs rest on: CityInfo's XP, levels and purchasability, Purchases' ranks and money, upgrades
+/// The rules the menu rests on: CityInfo's XP, levels and purchasability, Purchases' ranks and money, upgrades
 /// across Purchases.Init, the city and upgrade buttons, the daily gift's dates, the loading screen's states and the
 /// Facebook invite answers.
 /// </summary>

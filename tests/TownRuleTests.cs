@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules of the game scene that the play jobs rest on: which tiles a truck may enter, where it stops, the melt,
+/// The rules of the game scene that play rests on: which tiles a truck may enter, where it stops, the melt,
 /// wishes and parties, what the level events build, teleporters and pickups, each in a town loaded from the level
 /// files.
 /// </summary>
